@@ -1,0 +1,139 @@
+using miCitaPrevia.Models;
+using Prism.Commands;
+using Prism.Mvvm;
+using Prism.Navigation;
+using Prism.Services;
+using System;
+using Xamarin.Forms;
+
+namespace miCitaPrevia.ViewModels
+{
+    public class SetPhoneViewModel : BindableBase, IInitialize
+    {
+        private INavigationService _navigationService;
+        private IPageDialogService _dialogService;
+        public SetPhoneViewModel(
+            INavigationService navigationService,
+            IPageDialogService dialogService)
+
+        {
+            _navigationService = navigationService;
+            _dialogService = dialogService;
+            CloseCommand = new DelegateCommand(CloseCommandExec);
+            LostFocusCommand = new DelegateCommand<object>(LostFocusCommandExecute);
+            ContinueCommand = new DelegateCommand<string>(ContinueCommandExecute);
+        }
+
+        UserData _userData;
+        public void Initialize(INavigationParameters parameters)
+        {
+            // "datos" is expected in every case, since the default branch and Continue both
+            // dereference it.
+            _userData = (UserData)parameters["datos"];
+            _tipoView = (String)parameters["tipoview"];
+
+            // Por defecto coge el telefono del usuario
+            if (_tipoView == "changephoneCitaFut")
+            {
+                _telefono = (String)parameters["telefono"];
+                codigocita = (String)parameters["codigocita"];
+            }
+            else
+            {
+                _telefono = _userData.datos.Telefono;
+            }
+            // _telefono was set without SetProperty, so the view learns of the initial value only
+            // through this call.
+            RaisePropertyChanged(nameof(Telefono));
+        }
+
+        String _tipoView = String.Empty;
+        String codigocita = String.Empty;
+
+        String _telefono;
+        public String Telefono
+        {
+            get { return _telefono; }
+            set { SetProperty(ref _telefono, value); }
+        }
+
+        Boolean _phoneError;
+        public Boolean PhoneError
+        {
+            get { return _phoneError; }
+            set { SetProperty(ref _phoneError, value); }
+        }
+        public DelegateCommand<object> LostFocusCommand { get; }
+        private void LostFocusCommandExecute(object sender)
+        {
+            Entry username = (Xamarin.Forms.Entry)sender;
+            if (username == null) return;
+
+            if (username.Text == null) return;
+
+            // An empty field is not flagged on losing focus. Only a non-empty length other than 9
+            // sets the error. Digits are checked only on Continue.
+            if (username.Text.Trim().Length != 9 && username.Text.Trim().Length != 0)
+            {
+                // This writes the backing field directly, so the explicit RaisePropertyChanged
+                // below is what updates the binding.
+                _phoneError = true;
+            }
+            else
+            {
+                _phoneError = false;
+            }
+
+            RaisePropertyChanged(nameof(PhoneError));
+        }
+        public DelegateCommand<string> ContinueCommand { get; }
+        private async void ContinueCommandExecute(String telefono)
+        {
+            double myNum;
+            // A number is accepted only if it parses as a number and its trimmed length is exactly
+            // 9. Otherwise the flag is raised and nothing is stored or navigated.
+            if (!Double.TryParse(telefono, out myNum) || telefono.Trim().Length != 9)
+            {
+                _phoneError = true;
+
+                RaisePropertyChanged(nameof(PhoneError));
+                return;
+            }
+            _phoneError = false;
+            RaisePropertyChanged(nameof(PhoneError));
+
+            _userData.datos.Telefono = telefono;
+            App.eventTracker.SendEvent("CambioTelefono");
+
+            NavigationParameters navParams = new NavigationParameters();
+            // tipoview picks the exit. "changephone" returns the updated user data.
+            // "changephoneCitaFut" also returns the phone and appointment code. Any other value
+            // goes on to the new appointment page in place of this one.
+            if (_tipoView == "changephone")
+            {
+                navParams.Add("datos", _userData);
+                await _navigationService.GoBackAsync(navParams);
+            }
+            else if (_tipoView == "changephoneCitaFut")
+            {
+                navParams.Add("datos", _userData);
+                navParams.Add("from", "changetlf");
+                navParams.Add("telefono", telefono);
+                navParams.Add("codigocita", codigocita);
+                await _navigationService.GoBackAsync(navParams);
+            }
+            else
+            {
+                navParams.Add("datos", _userData);
+                navParams.Add("tipoview", _tipoView);
+                navParams.Add("vieneDeCitFut", false);
+                await _navigationService.NavigateAsync("../CitaNewAccView", navParams);
+            }
+        }
+        public DelegateCommand CloseCommand { get; }
+        private async void CloseCommandExec()
+        {
+            await _navigationService.GoBackAsync();
+        }
+    }
+}

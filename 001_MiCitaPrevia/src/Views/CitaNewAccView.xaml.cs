@@ -1,0 +1,13 @@
+using miCitaPrevia.ViewModels;
+using Xamarin.Forms;
+
+namespace miCitaPrevia.Views
+{
+    public partial class CitaNewAccView : ContentPage
+    {
+        public CitaNewAccView()
+        {
+			InitializeComponent();
+        }
+	}
+}

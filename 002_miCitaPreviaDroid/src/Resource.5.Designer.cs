@@ -1,0 +1,32 @@
+#pragma warning disable 1591
+
+namespace miCitaPrevia.Droid
+{
+    
+    public partial class Resource {
+        
+        public partial class Styleable {
+            
+            private Styleable() {
+            }
+        }
+        
+        [System.CodeDom.Compiler.GeneratedCodeAttribute("Xamarin.Android.Build.Tasks", "13.2.2.120")]
+        public partial class Xml {
+            
+            // aapt resource value: 0x7f130000
+            public const int image_share_filepaths = 2131951616;
+            
+            // aapt resource value: 0x7f130001
+            public const int xamarin_essentials_fileprovider_file_paths = 2131951617;
+            
+            static Xml() {
+                global::Android.Runtime.ResourceIdManager.UpdateIdValues();
+            }
+            
+            private Xml() {
+            }
+        }
+    }
+}
+#pragma warning restore 1591

@@ -8,8 +8,6 @@ using miCitaPrevia.Views.Soporte;
 using Prism.Unity;
 using Xamarin.Forms;
 using miCitaPrevia.Helpers;
-using miCitaPrevia.Classes;
-using miCitaPrevia.Classes.InOut;
 using Syncfusion.Licensing;
 using Prism.Navigation;
 using Prism.Plugin.Popups;
@@ -131,6 +129,9 @@ namespace miCitaPrevia
                     // Light and Dark styles.
                     resources.Clear();
                 }
+                // The shared styles sit one merge down, where the Resources indexer also looks; merged
+                // only through a theme they would be two down, where it does not.
+                resources.Add(new Styles.DefaultTheme());
                 switch (tema.ToLower())
                 {
                     case "light":

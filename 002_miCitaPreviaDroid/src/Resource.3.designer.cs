@@ -7,7 +7,6 @@ namespace miCitaPrevia.Droid {
 	/// <remarks>
 	///  This generated class contains references to project resources.
 	/// </remarks>
-	[System.CodeDom.Compiler.GeneratedCodeAttribute("Xamarin.Android.Build.Tasks", "13.2.2.120")]
 	public partial class Resource {
 		public partial class Color {
 			static Color() {

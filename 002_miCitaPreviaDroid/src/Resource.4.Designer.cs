@@ -4,7 +4,6 @@ namespace miCitaPrevia.Droid {
 	
 	
 	/// <summary>Helper classes that define constants related to resource usage for compiled resources.</summary>
-	[global::System.CodeDom.Compiler.GeneratedCodeAttribute("Xamarin.Android.Build.Tasks", "13.2.2.120")]
 	public partial class Resource {
 		
 		public partial class Style {

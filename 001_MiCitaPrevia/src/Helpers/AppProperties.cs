@@ -26,6 +26,16 @@ namespace miCitaPrevia.Helpers
             UrlServicesWebTSI = "https://acceso.example/AccesoCiudadano/v02r00/";
             UrlSevicesWebPush = "https://push.example/pushpro/";
 
+            // MICITAPREVIA_URL (e.g. http://127.0.0.1:5080/) points the four services at one other server.
+            string baseUrl = Environment.GetEnvironmentVariable("MICITAPREVIA_URL");
+            if (!string.IsNullOrEmpty(baseUrl))
+            {
+                UrlServicesWebSetting = baseUrl + "peticion/servicio/";
+                UrlServicesWebFavs = baseUrl + "misfavoritos/";
+                UrlServicesWebTSI = baseUrl + "AccesoCiudadano/v02r00/";
+                UrlSevicesWebPush = baseUrl + "pushpro/";
+            }
+
             OneSignalKey = "<ONESIGNAL_APP_ID>";
 
             Preferences.Set("UrlServicesWebSetting", UrlServicesWebSetting);

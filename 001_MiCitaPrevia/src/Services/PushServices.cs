@@ -14,7 +14,7 @@ namespace miCitaPrevia.Services
         /// async void: callers cannot await completion or see failures; errors are only written to
         /// the console.
         /// </summary>
-        public async void RegisterInPlatformCALLAREL()
+        public async void RegisterInPlatformSCS()
         {
             // Without a stored owner record there is no user to register the device for, so
             // nothing is sent.
@@ -48,7 +48,7 @@ namespace miCitaPrevia.Services
         /// No empty-owner check here, unlike registration, so a request is sent even with an empty
         /// usuario.
         /// </summary>
-        public async void DeleteInPlatformCALLAREL()
+        public async void DeleteInPlatformSCS()
         {
             var uri = Settings.UrlSevicesWebPush + "eliminarDispositivo";
             var client = new HttpClient();

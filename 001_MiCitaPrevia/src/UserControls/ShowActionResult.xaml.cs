@@ -84,9 +84,9 @@ namespace miCitaPrevia.UserControls
         {
             // About three seconds in total: a 500 ms fade in from the XAML opacity of 0, 2000 ms
             // shown, then a 500 ms fade out.
-            await FadeTo(1, 500);
+            await this.FadeTo(1, 500);
             await Task.Delay(2000);
-            await FadeTo(0, 500);
+            await this.FadeTo(0, 500);
         }
 
         public ShowActionResult()

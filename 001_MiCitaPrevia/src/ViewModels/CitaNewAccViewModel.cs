@@ -1,9 +1,9 @@
 using miCitaPrevia.Helpers;
 using miCitaPrevia.Models;
-using miCitaPrevia.Models.CitasFutDetail;
+using static miCitaPrevia.Models.CitasFutDetail;
 using miCitaPrevia.Resx;
 using miCitaPrevia.Services;
-using miCitaPrevia.UserControls.LoadingView;
+using static miCitaPrevia.UserControls.LoadingView;
 using Prism.Commands;
 using Prism.Mvvm;
 using Prism.Navigation;

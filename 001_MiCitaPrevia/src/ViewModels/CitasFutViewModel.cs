@@ -1,8 +1,8 @@
 using miCitaPrevia.Models;
-using miCitaPrevia.Models.CitasFutDetail;
+using static miCitaPrevia.Models.CitasFutDetail;
 using miCitaPrevia.Resx;
 using miCitaPrevia.Services;
-using miCitaPrevia.UserControls.LoadingView;
+using static miCitaPrevia.UserControls.LoadingView;
 using Prism.Commands;
 using Prism.Mvvm;
 using Prism.Navigation;

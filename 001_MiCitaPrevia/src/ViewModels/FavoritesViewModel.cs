@@ -6,11 +6,11 @@ using System.Threading.Tasks;
 using miCitaPrevia.Events;
 using miCitaPrevia.Helpers;
 using miCitaPrevia.Models;
-using miCitaPrevia.Models.CitasFutDetail;
+using static miCitaPrevia.Models.CitasFutDetail;
 using miCitaPrevia.Resx;
 using miCitaPrevia.Services;
-using miCitaPrevia.UserControls.LoadingView;
-using miCitaPrevia.UserControls.ShowActionResult;
+using static miCitaPrevia.UserControls.LoadingView;
+using ActionStatus = miCitaPrevia.UserControls.ShowActionResult.Status;
 using Plugin.Fingerprint;
 using Plugin.Fingerprint.Abstractions;
 using Prism.Commands;
@@ -70,7 +70,7 @@ namespace miCitaPrevia.ViewModels
 
             IsBusy = Status.NoVisible;
             FingerVisible = false;
-            AddFav = Status.NoVisible;
+            AddFav = ActionStatus.NoVisible;
             PullIsRefreshing = false;
         }
 
@@ -133,8 +133,8 @@ namespace miCitaPrevia.ViewModels
             set { SetProperty(ref _fingerVisible, value); }
         }
 
-        private Status _addFav;
-        public Status AddFav
+        private ActionStatus _addFav;
+        public ActionStatus AddFav
         {
             get { return _addFav; }
             set { SetProperty(ref _addFav, value); }
@@ -213,7 +213,7 @@ namespace miCitaPrevia.ViewModels
             MensajeAccion = AppResources.savedFav;
             RaisePropertyChanged("MensajeAccion");
 
-            AddFav = Status.Visible;
+            AddFav = ActionStatus.Visible;
             RaisePropertyChanged("AddFav");
         }
 

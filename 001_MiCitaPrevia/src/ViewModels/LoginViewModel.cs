@@ -16,7 +16,7 @@ using miCitaPrevia.Resx;
 using ZXing.Net.Mobile.Forms;
 using ZXing;
 using ZXing.Mobile;
-using miCitaPrevia.UserControls.LoadingView;
+using static miCitaPrevia.UserControls.LoadingView;
 
 namespace miCitaPrevia.ViewModels
 {

@@ -1,10 +1,9 @@
 using Prism.Commands;
 using Prism.Mvvm;
 using Prism.Navigation;
-using miCitaPrevia.Interfaces;
 using miCitaPrevia.Models;
 using miCitaPrevia.Resx;
-using miCitaPrevia.UserControls.LoadingView;
+using static miCitaPrevia.UserControls.LoadingView;
 using System;
 using Xamarin.Essentials;
 using Xamarin.Forms.PlatformConfiguration;

@@ -100,6 +100,7 @@ namespace miCitaPrevia.ViewModels
 
         UserData _userData = null;
         string _tipoView = string.Empty;
+        string _codigo = string.Empty;
 
         public InfoTelViewModel(INavigationService navigationService)
         {
@@ -114,6 +115,7 @@ namespace miCitaPrevia.ViewModels
             RaisePropertyChanged("UserData");
 
             _tipoView = (string)parameters["tipoview"];
+            _codigo = (string)parameters["Codigo"];
                       
             // Written as false every time this screen initializes, so the stored flag records that
             // the phone-booking notice has been shown.
@@ -127,6 +129,7 @@ namespace miCitaPrevia.ViewModels
             NavigationParameters parametros = new NavigationParameters();
             parametros.Add("datos", _userData);
             parametros.Add("tipoview", _tipoView);
+            parametros.Add("Codigo", _codigo);
             parametros.Add("vieneDeCitFut", false);
          
             // The user's data and its datos must be non-null here. A missing, empty or

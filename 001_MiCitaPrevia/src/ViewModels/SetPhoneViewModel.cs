@@ -31,6 +31,7 @@ namespace miCitaPrevia.ViewModels
             // dereference it.
             _userData = (UserData)parameters["datos"];
             _tipoView = (String)parameters["tipoview"];
+            _codigo = (String)parameters["Codigo"];
 
             // Por defecto coge el telefono del usuario
             if (_tipoView == "changephoneCitaFut")
@@ -49,6 +50,7 @@ namespace miCitaPrevia.ViewModels
 
         String _tipoView = String.Empty;
         String codigocita = String.Empty;
+        String _codigo = String.Empty;
 
         String _telefono;
         public String Telefono
@@ -126,6 +128,7 @@ namespace miCitaPrevia.ViewModels
             {
                 navParams.Add("datos", _userData);
                 navParams.Add("tipoview", _tipoView);
+                navParams.Add("Codigo", _codigo);
                 navParams.Add("vieneDeCitFut", false);
                 await _navigationService.NavigateAsync("../CitaNewAccView", navParams);
             }

@@ -1,8 +1,7 @@
 using miCitaPrevia.Models;
-using miCitaPrevia.Models.CitasFutDetail;
+using static miCitaPrevia.Models.CitasFutDetail;
 using miCitaPrevia.Services;
-using miCitaPrevia.UserControls.LoadingView;
-using PaymentService.Models;
+using static miCitaPrevia.UserControls.LoadingView;
 using Prism.Commands;
 using Prism.Events;
 using Prism.Mvvm;

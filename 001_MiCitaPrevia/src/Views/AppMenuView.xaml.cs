@@ -2,8 +2,6 @@ using System;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using miCitaPrevia.Services;
-using miCitaPrevia.Services.Exceptions;
-using miCitaPrevia.Resources;
 using System.Threading.Tasks;
 using Syncfusion.SfTabView.XForms;
 

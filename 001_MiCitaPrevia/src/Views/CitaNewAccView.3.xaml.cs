@@ -1,7 +1,5 @@
 using miCitaPrevia.Resx;
 using miCitaPrevia.ViewModels;
-using miCitaPrevia.ViewModels.Base;
-using Prism.Navigation;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 
@@ -15,6 +13,8 @@ namespace miCitaPrevia.Views
     {
         private sealed partial class FechasPageTemplate
         {
+            internal CitaNewAccView root;
+
             /// <summary>
             /// Builds the page body in code: the date list in a frame, then a bottom row with "load
             /// more" on the left and "next" on the right. Every binding uses root as its source, so
@@ -129,6 +129,16 @@ namespace miCitaPrevia.Views
                 }
                 return Application.Current.Resources[key];
             }
+        }
+
+        /// <summary>
+        /// The date row: the namespace_layout1 cell of the page's XAML.
+        /// </summary>
+        private sealed class FechaItemTemplate
+        {
+            internal CitaNewAccView root;
+
+            internal object LoadDataTemplate() => ((DataTemplate)root.Resources["namespace_layout1"]).CreateContent();
         }
     }
 }

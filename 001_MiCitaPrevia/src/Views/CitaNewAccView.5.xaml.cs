@@ -1,13 +1,11 @@
 using miCitaPrevia.Resx;
 using miCitaPrevia.ViewModels;
-using Rg.Plugins.Popup.Extensions;
 using Xamarin.Essentials;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 
 namespace miCitaPrevia.Views
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class CitaNewAccView : ContentPage
     {
         /// <summary>
@@ -39,7 +37,7 @@ namespace miCitaPrevia.Views
             // HoraSelected.
             horasList.SetBinding(ListView.SelectedItemProperty, new Binding("BindingContext.HoraSelected", source: this));
             horasList.VerticalScrollBarVisibility = ScrollBarVisibility.Never;
-            horasList.ItemTemplate = new DataTemplate(LoadHoraItemTemplate);
+            horasList.ItemTemplate = CreateHoraItemTemplate();
 
             var horasFrame = new Frame
             {

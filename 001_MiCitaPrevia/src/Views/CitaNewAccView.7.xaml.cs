@@ -4,15 +4,8 @@ using Xamarin.Forms.Xaml;
 
 namespace miCitaPrevia.Views
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
-    [XamlFilePath("Views\\CitaNewAccView.xaml")]
     public partial class CitaNewAccView : ContentPage
     {
-        public CitaNewAccView()
-        {
-            InitializeComponent();
-        }
-
         private DataTemplate CreateHoraItemTemplate()
         {
             // The factory runs once per realised cell, so every label and binding below is created

@@ -5,11 +5,6 @@ namespace miCitaPrevia.Views
 {
     public partial class CitasFutView : ContentPage
     {
-        public CitasFutView()
-        {
-            InitializeComponent();
-        }
-
         /// <summary>
         /// Looks the key up in the page's own resources first, then in the application's. The
         /// application indexer throws KeyNotFoundException when a key is in neither, so an unknown

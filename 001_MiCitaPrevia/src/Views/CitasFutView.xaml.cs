@@ -108,7 +108,7 @@ namespace miCitaPrevia.Views
 			CollectionList.SelectionMode = SelectionMode.Single;
 			CollectionList.Margin = new Thickness(10, 0, 10, 0);
 			CollectionList.ItemsLayout = new GridItemsLayout(ItemsLayoutOrientation.Vertical) { VerticalItemSpacing = 10 };
-			CollectionList.ItemTemplate = new DataTemplate(CreateCitaTemplate);
+			CollectionList.ItemTemplate = new DataTemplate(CreateCitaItemView);
 			refreshView.Content = CollectionList;
 			content.Children.Add(refreshView);
 

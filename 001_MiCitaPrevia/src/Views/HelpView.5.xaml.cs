@@ -1,4 +1,3 @@
-using miCitaPrevia.Helps;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 

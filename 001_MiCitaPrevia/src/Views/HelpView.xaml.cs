@@ -6,6 +6,15 @@ namespace miCitaPrevia.Views
 {
     public partial class HelpView : ContentPage
     {
+        private CarouselView carouselView;
+        private IndicatorView indicatorView;
+
+        // The four help pages: general information, favourites, services, options.
+        private object LoadPageITemplate() => new HelpViewInfo();
+        private object LoadPageIITemplate() => CreateHelpContent();
+        private object LoadPageIIITemplate() => new HelpContentTemplate().LoadDataTemplate();
+        private object LoadPageIVTemplate() => new t().LoadDataTemplate();
+
         /// <summary>
         /// Builds the page in code; app-level styles must already exist in
         /// Application.Current.Resources.

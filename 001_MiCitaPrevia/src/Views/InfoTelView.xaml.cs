@@ -1,5 +1,4 @@
 using Xamarin.Forms;
-using miCitaPrevia.Services.Navigation.Abstractions;
 using miCitaPrevia.Views;
 using Xamarin.Forms.PlatformConfiguration;
 using Xamarin.Forms.PlatformConfiguration.iOSSpecific;

@@ -4,6 +4,8 @@ using Android.OS;
 using System;
 using System.Collections.Generic;
 
+[assembly: Xamarin.Forms.Dependency(typeof(miCitaPrevia.Droid.Events.EventTrackerDroid))]
+
 namespace miCitaPrevia.Droid.Events
 {
    /// <summary>

@@ -3,7 +3,6 @@ using Xamarin.Forms.Xaml;
 
 namespace miCitaPrevia.Views.Soporte
 {
-    [XamlFilePath("Views\\Soporte\\SoporteView1.xaml")]
     public partial class SoporteView1 : ContentPage
     {
         private Prism.Navigation.INavigationService _navigationService;

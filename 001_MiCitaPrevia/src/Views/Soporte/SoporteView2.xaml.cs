@@ -5,7 +5,6 @@ using Xamarin.Forms.Xaml;
 namespace miCitaPrevia.Views.Soporte
 {
 	[XamlCompilation(XamlCompilationOptions.Compile)]
-	[XamlFilePath("Views\\Soporte\\SoporteView2.xaml")]
 	public partial class SoporteView2 : ContentPage
 	{
 		/// <summary>

@@ -7,7 +7,6 @@ using Xamarin.Forms.Xaml;
 namespace miCitaPrevia.Views.Soporte
 {
 	[XamlCompilation(XamlCompilationOptions.Compile)]
-	[XamlFilePath("Views\\Soporte\\SoporteView22.xaml")]
 	public partial class SoporteView22 : ContentPage, IInitialize
 	{
 		private INavigationService _navigationService;

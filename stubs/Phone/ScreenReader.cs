@@ -158,7 +158,9 @@ namespace PhoneStandIn
                     nodes.AddRange(Walk(refresh.Content));
                     break;
                 case Layout layout:
-                    foreach (var child in layout.Children)
+                    // In an AbsoluteLayout, an opaque child filling it hides the children before it.
+                    var covered = layout is AbsoluteLayout ? layout.Children.ToList().FindLastIndex(Covers) : -1;
+                    foreach (var child in layout.Children.Skip(Math.Max(covered, 0)))
                         nodes.AddRange(Walk(child));
                     break;
                 default:
@@ -171,6 +173,11 @@ namespace PhoneStandIn
             }
             return nodes;
         }
+
+        static bool Covers(Element element) =>
+            element is VisualElement ve && ve.IsVisible && ve.Opacity >= 1 && ve.BackgroundColor.A >= 1
+            && AbsoluteLayout.GetLayoutFlags(ve) == AbsoluteLayoutFlags.All
+            && AbsoluteLayout.GetLayoutBounds(ve) == new Rectangle(0, 0, 1, 1);
 
         static Node Input(NodeKind kind, InputView input, bool password, string hint)
         {

@@ -2,6 +2,7 @@
 // (Helpers/Settings.cs, Helpers/AppProperties.cs, ViewModels/*).
 using System;
 using System.IO;
+using System.Threading;
 using System.Threading.Tasks;
 using Newtonsoft.Json.Linq;
 
@@ -29,8 +30,21 @@ namespace Xamarin.Essentials
     /// </summary>
     public static class SecureStorage
     {
+        static int _pending;
+
+        /// <summary>Reads in flight: the phone stand-in counts them as work that comes back to its main thread.</summary>
+        public static int Pending => Volatile.Read(ref _pending);
+
         // As on the phone, the keystore is read off the calling thread.
-        public static Task<string> GetAsync(string key) => Task.Run(() => Store.Read<string>(Store.SecureSection, key, null));
+        public static Task<string> GetAsync(string key)
+        {
+            Interlocked.Increment(ref _pending);
+            return Task.Run(() =>
+            {
+                try { return Store.Read<string>(Store.SecureSection, key, null); }
+                finally { Interlocked.Decrement(ref _pending); }
+            });
+        }
 
         public static Task SetAsync(string key, string value)
         {

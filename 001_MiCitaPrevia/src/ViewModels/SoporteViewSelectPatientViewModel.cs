@@ -48,14 +48,13 @@ namespace miCitaPrevia.ViewModels
         private string _favColor = string.Empty;
 
         /// <summary>
-        /// The constructor-injected services are replaced by the ones passed under
-        /// "_navigationService" and "_dialogService". "param" names the view opened once a centre
-        /// is known.
+        /// The constructor-injected dialog service is replaced by the one passed under
+        /// "_dialogService"; the navigation service stays this page's own. "param" names the view
+        /// opened once a centre is known.
         /// </summary>
         public void Initialize(INavigationParameters parameters)
         {
             ActivaVista();
-            _navigationService = (INavigationService)parameters["_navigationService"];
             _dialogService = (IPageDialogService)parameters["_dialogService"];
             _viewDestino = (string)parameters["param"];
         }

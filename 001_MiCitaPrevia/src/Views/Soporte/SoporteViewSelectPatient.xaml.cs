@@ -15,7 +15,6 @@ namespace miCitaPrevia.Views.Soporte
         public SoporteViewSelectPatient()
         {
             InitializeComponent();
-            BindingContext = new ViewModels.SoporteViewSelectPatientViewModel(_navigationService, _dialogService);
         }
     }
 }

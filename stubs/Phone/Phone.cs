@@ -589,44 +589,42 @@ namespace PhoneStandIn
         public void Dispose() => Stop();
     }
 
-    /// <summary>Counts the app's HTTP requests in flight (their answers come back to the main thread).</summary>
-    sealed class HttpWatch : IObserver<DiagnosticListener>, IObserver<KeyValuePair<string, object>>, IDisposable
+    /// <summary>
+    /// Counts the app's HTTP requests in flight (their answers come back to the main thread), from
+    /// HttpClient's own events: RequestStart is written on the sending thread before the send
+    /// returns, RequestStop once the answer has been read.
+    /// </summary>
+    sealed class HttpWatch : System.Diagnostics.Tracing.EventListener
     {
+        readonly object _gate = new object();
         int _inFlight;
-        IDisposable _all;
-        readonly List<IDisposable> _subscriptions = new List<IDisposable>();
-        bool _disposed;
+        bool _listening;
 
-        public int InFlight => Volatile.Read(ref _inFlight);
-
-        public void Listen() => _all = DiagnosticListener.AllListeners.Subscribe(this);
-
-        public void OnNext(DiagnosticListener listener)
+        public int InFlight
         {
-            if (listener.Name == "HttpHandlerDiagnosticListener" && !_disposed)
-                lock (_subscriptions)
-                    _subscriptions.Add(listener.Subscribe(this, name => name.StartsWith("System.Net.Http.HttpRequestOut")));
+            get { lock (_gate) return _inFlight; }
         }
 
-        public void OnNext(KeyValuePair<string, object> value)
+        public void Listen() => _listening = true;
+
+        protected override void OnEventSourceCreated(System.Diagnostics.Tracing.EventSource source)
         {
-            if (value.Key == "System.Net.Http.HttpRequestOut.Start")
-                Interlocked.Increment(ref _inFlight);
-            else if (value.Key == "System.Net.Http.HttpRequestOut.Stop")
-                Interlocked.Decrement(ref _inFlight);
+            if (source.Name == "System.Net.Http")
+                EnableEvents(source, System.Diagnostics.Tracing.EventLevel.Informational);
         }
 
-        public void OnCompleted() { }
-
-        public void OnError(Exception error) { }
-
-        public void Dispose()
+        protected override void OnEventWritten(System.Diagnostics.Tracing.EventWrittenEventArgs e)
         {
-            _disposed = true;
-            _all?.Dispose();
-            lock (_subscriptions)
-                foreach (var s in _subscriptions)
-                    s.Dispose();
+            if (!_listening)
+                return;
+            lock (_gate)
+            {
+                if (e.EventName == "RequestStart")
+                    _inFlight++;
+                // A request sent before this phone started is not counted when it stops.
+                else if (e.EventName == "RequestStop" && _inFlight > 0)
+                    _inFlight--;
+            }
         }
     }
 }

@@ -46,9 +46,9 @@ namespace miCitaPrevia.ViewModels
 
         public void OnNavigatedTo(INavigationParameters parameters)
         {
-            // Only a fresh navigation replaces the user data. Returning from SetPhoneView (a back
-            // navigation) keeps the current instance and its data.
-            if (parameters.GetNavigationMode() == NavigationMode.New && parameters.ContainsKey("datos"))
+            // SetPhoneView hands the user data back with the new phone, which the confirmation
+            // step shows.
+            if (parameters.ContainsKey("datos"))
             {
                 _userData = (UserData)parameters["datos"];
                 RaisePropertyChanged("UserData");
@@ -1080,8 +1080,8 @@ namespace miCitaPrevia.ViewModels
 
         public DelegateCommand SetPhoneCommand { private set; get; }
         /// <summary>
-        /// Opens the phone-change screen with the same user data. Because of the NavigationMode.New
-        /// check in OnNavigatedTo, coming back does not reload this screen's data.
+        /// Opens the phone-change screen with the same user data. Coming back, OnNavigatedTo takes
+        /// the data it returns; the dates and hours are not reloaded.
         /// </summary>
         private async void SetPhoneCommandExecute()
         {

@@ -7,20 +7,13 @@ namespace miCitaPrevia.ViewModels
 {
     /// <summary>
     /// Services of one patient at the chosen centre: future appointments, a new appointment for
-    /// each service the centre has an agenda for, and the centre's administrative data.
+    /// each service (ServOptionsView refuses one the centre has no agenda for), and the centre's
+    /// administrative data.
     /// </summary>
     public class ServicesViewModel : BindableBase, IInitialize, INavigatedAware
     {
         private INavigationService _navigationService;
         private UserData _userData;
-
-        private bool _showMedicina;
-        private bool _showEnfermeria;
-        private bool _showMatrona;
-        private bool _showVacunacion;
-        private bool _showTrabSocial;
-        private bool _showOdonto;
-        private bool _showTranscan;
 
         public ServicesViewModel(INavigationService navigationService)
         {
@@ -37,7 +30,7 @@ namespace miCitaPrevia.ViewModels
         public void Initialize(INavigationParameters parameters)
         {
             _userData = (UserData) parameters["datos"];
-            Refresh();
+            RaisePropertyChanged(nameof(UserData));
         }
 
         public void OnNavigatedFrom(INavigationParameters parameters)
@@ -50,74 +43,13 @@ namespace miCitaPrevia.ViewModels
         /// </summary>
         public void OnNavigatedTo(INavigationParameters parameters)
         {
-            Refresh();
-        }
-
-        private void Refresh()
-        {
-            if (_userData == null || _userData.datos == null || _userData.datos.CentrosCias == null)
-            {
-                return;
-            }
             RaisePropertyChanged(nameof(UserData));
-
-            // A service is offered only when the centre has its agenda.
-            CentrosCia centro = _userData.datos.CentrosCias;
-            ShowMedicina = centro.AgendaMedicina != null;
-            ShowEnfermeria = centro.AgendaEnfermeria != null;
-            ShowMatrona = centro.AgendaMatrona != null;
-            ShowVacunacion = centro.AgendaVacunacion != null;
-            ShowTrabSocial = centro.AgendaTrabSocial != null;
-            ShowOdonto = centro.AgendaOdonto != null;
-            ShowTranscan = centro.AgendaTranscan != null;
         }
 
         public UserData UserData
         {
             get { return _userData; }
             set { SetProperty(ref _userData, value); }
-        }
-
-        public bool ShowMedicina
-        {
-            get { return _showMedicina; }
-            set { SetProperty(ref _showMedicina, value); }
-        }
-
-        public bool ShowEnfermeria
-        {
-            get { return _showEnfermeria; }
-            set { SetProperty(ref _showEnfermeria, value); }
-        }
-
-        public bool ShowMatrona
-        {
-            get { return _showMatrona; }
-            set { SetProperty(ref _showMatrona, value); }
-        }
-
-        public bool ShowVacunacion
-        {
-            get { return _showVacunacion; }
-            set { SetProperty(ref _showVacunacion, value); }
-        }
-
-        public bool ShowTrabSocial
-        {
-            get { return _showTrabSocial; }
-            set { SetProperty(ref _showTrabSocial, value); }
-        }
-
-        public bool ShowOdonto
-        {
-            get { return _showOdonto; }
-            set { SetProperty(ref _showOdonto, value); }
-        }
-
-        public bool ShowTranscan
-        {
-            get { return _showTranscan; }
-            set { SetProperty(ref _showTranscan, value); }
         }
 
         public DelegateCommand CitasFutCommand { get; }

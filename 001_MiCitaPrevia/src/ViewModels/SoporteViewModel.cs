@@ -93,7 +93,7 @@ namespace miCitaPrevia.ViewModels
                 await Email.ComposeAsync(new EmailMessage
                 {
                     Subject = _subject,
-                    Body = _message,
+                    Body = ComposeBody(),
                     To = recipients
                 });
 
@@ -111,6 +111,9 @@ namespace miCitaPrevia.ViewModels
             }
         }
 
+
+        /// <summary>The mail's body: the message.</summary>
+        protected virtual string ComposeBody() => _message;
 
         public DelegateCommand CloseCommand { get; }
         private async void CloseCommandExec()

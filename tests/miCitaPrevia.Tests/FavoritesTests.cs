@@ -64,11 +64,12 @@ namespace miCitaPrevia.Tests
         }
 
         [Fact]
-        public void AForgottenPasswordIsRemovedWithTheOwner()
+        public void AForgottenPasswordIsRemovedWithTheOwnerWhoGetsTheListBackByAddingTheirCard()
         {
             using var app = new AppSession();
             app.Start();
             AddOwner(app);
+            AddLuisAtTheBackend(app);
             app.Do("tap Opciones", "tap Asignar contraseña", "type 3 clave1", "type 4 clave1", "tap Atrás");
 
             string start = app.Start();
@@ -80,6 +81,12 @@ namespace miCitaPrevia.Tests
             start = app.Start();
             Assert.DoesNotContain("Introduzca su contraseña", start);
             Assert.Contains("No tiene favoritos", start);
+
+            string back = AddOwner(app);
+            Assert.Contains("Ana Ruiz Gil | " + Ana, back);
+            Assert.Contains("Luis Martín Pérez | " + Luis, back);
+            Assert.DoesNotContain("ya está en su lista", back);
+            Assert.Equal(new[] { "900001", "900002" }, Favourites(app));
         }
 
         [Fact]

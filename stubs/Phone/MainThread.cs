@@ -9,7 +9,7 @@ namespace PhoneStandIn
 {
     /// <summary>
     /// A single-threaded SynchronizationContext: everything posted runs in order on one thread.
-    /// "Settled" means the queue stayed empty for a quiet period and no HTTP request is in flight.
+    /// "Settled" means the queue stayed empty for a quiet period and no outside work is pending.
     /// </summary>
     public sealed class MainThread : SynchronizationContext
     {
@@ -30,7 +30,7 @@ namespace PhoneStandIn
         /// <summary>Runs after each work item, on this thread (the "renderer" looks at the pages).</summary>
         public Action AfterWork { get; set; }
 
-        /// <summary>Counts work outside the queue that will come back to it (HTTP requests).</summary>
+        /// <summary>Counts work outside the queue that will come back to it (HTTP requests, background tasks not yet started).</summary>
         public Func<int> PendingOutside { get; set; }
 
         readonly CultureInfo _culture;

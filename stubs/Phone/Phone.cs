@@ -60,7 +60,7 @@ namespace PhoneStandIn
             {
                 Error = Crash,
                 AfterWork = Track,
-                PendingOutside = () => _http.InFlight + Xamarin.Essentials.SecureStorage.Pending,
+                PendingOutside = () => _http.InFlight + Xamarin.Essentials.SecureStorage.Pending + (int)ThreadPool.PendingWorkItemCount,
             };
         }
 

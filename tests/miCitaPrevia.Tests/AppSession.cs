@@ -40,6 +40,10 @@ namespace miCitaPrevia.Tests
 
         public string Do(string command) => Phone.Do(command);
 
+        /// <summary>Points one of the app's base URLs (a preference) at a path the backend answers with 404.</summary>
+        public void Unserve(string urlSetting) =>
+            Xamarin.Essentials.Preferences.Set(urlSetting, Server.Addresses(Backend)[0] + "/fuera-de-servicio/");
+
         /// <summary>Runs the commands in turn and returns what the last one printed.</summary>
         public string Do(params string[] commands)
         {

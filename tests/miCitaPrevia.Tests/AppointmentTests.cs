@@ -159,6 +159,13 @@ namespace miCitaPrevia.Tests
             Assert.Contains("Lugar: TELÉFONO / (612345678)", screen);
             lock (app.Store.Sync)
                 Assert.Equal("612345678", app.Store.Citas.Single(c => c.Codigo == "1002").Telefono);
+
+            // A non-success status from the server is an error, not a change.
+            app.Do("tap Cambiar el teléfono");
+            app.Unserve("UrlServicesWebSetting");
+            Assert.Contains("Se ha producido un error NotFound", app.Do("type 2 698765432"));
+            lock (app.Store.Sync)
+                Assert.Equal("612345678", app.Store.Citas.Single(c => c.Codigo == "1002").Telefono);
         }
 
         [Fact]

@@ -149,6 +149,8 @@ namespace miCitaPrevia.Tests
 
             // A minor (born 2018) can't be the owner: none is stored.
             Assert.Contains("El titular no puede ser menor de edad.", app.Do("type 3 RULO180345C33333", "type 6 111222"));
+            lock (app.Store.Sync)
+                Assert.False(app.Store.Favoritos.ContainsKey("900003"));
             Assert.Contains("No tiene favoritos", app.Do("tap Aceptar", "tap Atrás"));
             Assert.Contains("No tiene favoritos", app.Start());
         }
@@ -200,6 +202,18 @@ namespace miCitaPrevia.Tests
 
             Assert.Contains("Esa persona no está en su lista.", app.Do("tap 6", "tap Aceptar"));
             Assert.Contains("Luis Martín Pérez", app.Do("tap Aceptar"));
+
+            // A non-success status deletes nothing: the member, then the owner (the whole list).
+            lock (app.Store.Sync)
+                app.Store.Favoritos["900001"].Add("900002");
+            app.Unserve("UrlServicesWebFavs");
+            Assert.Contains("No se ha podido contactar con el servicio", app.Do("tap 6", "tap Aceptar"));
+            Assert.Contains("Luis Martín Pérez", app.Do("tap Aceptar"));
+            Assert.Contains("No se ha podido contactar con el servicio", app.Do("tap 4", "tap Aceptar"));
+            string kept = app.Do("tap Aceptar");
+            Assert.Contains("Ana Ruiz Gil", kept);
+            Assert.Contains("Luis Martín Pérez", kept);
+            Assert.Equal(new[] { "900001", "900002" }, Favourites(app));
         }
 
         [Fact]
@@ -267,6 +281,11 @@ namespace miCitaPrevia.Tests
             string web = app.Do("push {\"tipoNotificacion\":\"web\",\"url\":\"https://www.example.org/aviso\"}");
             Assert.Contains("== Notificaciones ==", web);
             Assert.Contains("(web page: https://www.example.org/aviso)", web);
+            Assert.Contains("Ana Ruiz Gil", app.Do("tap Cerrar"));
+
+            // After the intro closes to a new list, a push opens one page, closed by one tap.
+            app.Do("tap Opciones", "tap Notificaciones", "swipe left", "tap Cerrar");
+            app.Do("push {\"tipoNotificacion\":\"web\",\"url\":\"https://www.example.org/otro\"}");
             Assert.Contains("Ana Ruiz Gil", app.Do("tap Cerrar"));
         }
 

@@ -254,6 +254,20 @@ namespace miCitaPrevia.Tests
             lock (app.Store.Sync)
                 app.Store.Version.App = "0.9.9";
             Assert.DoesNotContain("[alert]", app.Start());
+            lock (app.Store.Sync)
+                app.Store.Version.App = "0.9.10";
+            Assert.DoesNotContain("[alert]", app.Start());
+
+            // Part by part, whatever the phone's decimal comma: Android 12 is above 8.1, the app's 1.0.0 below 1.1.
+            lock (app.Store.Sync)
+            {
+                app.Store.Version.App = "1.1";
+                app.Store.Version.Android = "8.1";
+            }
+            string newer = app.Start();
+            Assert.DoesNotContain("no está soportada", newer);
+            Assert.Contains("Hay una nueva versión de la aplicación.", newer);
+            app.Do("tap Cerrar");
 
             // The phone's Android (12) below the least supported: that alert alone, whatever the app version.
             lock (app.Store.Sync)

@@ -108,8 +108,7 @@ namespace miCitaPrevia.Services
 
                 var _result = await client.GetAsync(url);
 
-                // Left unassigned when the status is not a success, so that path returns true
-                // without reading the body.
+                // A status that is not a success throws, like DeleteCita.
                 ChangeTlf _telResult;
 
                 if (_result.IsSuccessStatusCode)
@@ -128,6 +127,10 @@ namespace miCitaPrevia.Services
                     {
                         return false;
                     }
+                }
+                else
+                {
+                    throw new Exception("Se ha producido un error " + _result.StatusCode);
                 }
                 return true;
             }

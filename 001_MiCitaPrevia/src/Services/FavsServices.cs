@@ -127,8 +127,7 @@ namespace miCitaPrevia.Services
         }
 
         /// <summary>
-        /// Returns normally when the status is not a success, since result stays null and nothing
-        /// is thrown.
+        /// A status that is not a success is reported as a contact error, as InsertarFavorito does.
         /// </summary>
         public async Task EliminarFavorito(string nexpediente)
         {
@@ -156,6 +155,10 @@ namespace miCitaPrevia.Services
                     var content = await _result.Content.ReadAsStringAsync();
                     result = JsonConvert.DeserializeObject<ErrorCodeSW>(content);
                 }
+                else
+                {
+                    throw new Exception(AppResources.errorContactSW);
+                }
                 // Only a non-null codigo counts as an error; an empty or missing body is taken as
                 // success.
                 if (result != null && result.codigo != null)
@@ -171,7 +174,7 @@ namespace miCitaPrevia.Services
 
         /// <summary>
         /// Removes the whole favourites list of the owner file number held in settings; like
-        /// EliminarFavorito, a failed status passes silently.
+        /// EliminarFavorito, a failed status is a contact error.
         /// </summary>
         public async Task EliminarFavoritos()
         {
@@ -195,6 +198,10 @@ namespace miCitaPrevia.Services
                 {
                     var content = await _result.Content.ReadAsStringAsync();
                     result = JsonConvert.DeserializeObject<ErrorCodeSW>(content);
+                }
+                else
+                {
+                    throw new Exception(AppResources.errorContactSW);
                 }
                 if (result != null && result.codigo != null)
                 {

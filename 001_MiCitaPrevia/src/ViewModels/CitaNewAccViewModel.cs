@@ -98,6 +98,7 @@ namespace miCitaPrevia.ViewModels
             RaisePropertyChanged("BtnConfirmVisible");
 
             _fechasitem = new ObservableCollection<FechasList>();
+            RaisePropertyChanged("FechasItems");
             _userData = (UserData)parameters["datos"];
             RaisePropertyChanged("UserData");
             _tipoView = (string)parameters["tipoview"];
@@ -548,7 +549,7 @@ namespace miCitaPrevia.ViewModels
                                 {
                                     // Closes this page before opening the list, so going back from
                                     // the list does not return to a half-built booking screen.
-                                    CloseCommandExecute();
+                                    await _navigationService.GoBackAsync();
 
                                     await _navigationService.NavigateAsync("CitasFutView", new NavigationParameters
                                     {
@@ -640,6 +641,7 @@ namespace miCitaPrevia.ViewModels
                                 {
                                     _citaAntigua.Fecha = fechaparaCita.ToString("dddd, dd MMMM yyyy", new CultureInfo("en-US"));
                                 }
+                                RaisePropertyChanged("CitaAntigua");
 
                                 // Each call asks for Settings.NumDiasKeySetting days starting at
                                 // _FirstDateToRead. Dates are appended to FechasItems and never

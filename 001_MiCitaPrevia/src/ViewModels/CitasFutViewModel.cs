@@ -173,12 +173,12 @@ namespace miCitaPrevia.ViewModels
         private async void ReturnCitasFut()
         {
             App.eventTracker.SendEvent("CitasFuturas");
-            if (_userData == null)
-            {
-                return;
-            }
             try
             {
+                if (_userData == null)
+                {
+                    return;
+                }
                 var request = new CitasFutServices();
                 // The patient code is upper-cased before the call.
                 CitasFut retorno = await request.CitasFuturas(_userData.datos.Codigo.ToUpper());
@@ -402,6 +402,7 @@ namespace miCitaPrevia.ViewModels
                     _userData.datos.CentrosCias = _userData.datos.centrosCIAS[0];
 
                     _parameters.Add("datos", _userData);
+                    _parameters.Add("CodigoCita", codigoCita);
                     await _navigationService.NavigateAsync(
                         uri: "ServOptionsView",
                         parameters: _parameters);

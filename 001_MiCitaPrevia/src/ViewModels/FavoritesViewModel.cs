@@ -32,7 +32,7 @@ namespace miCitaPrevia.ViewModels
     /// password check passes, opens a favourite's care centre services, deletes favourites, checks
     /// the app version and handles opened push notifications.
     /// </summary>
-    public class FavoritesViewModel : BindableBase, IInitialize
+    public class FavoritesViewModel : BindableBase, IInitialize, IDestructible
     {
         private INavigationService _navigationService;
         private IPageDialogService _dialogService;
@@ -569,10 +569,10 @@ namespace miCitaPrevia.ViewModels
                     //Comprobar versión Android o iOS
                     if (Device.RuntimePlatform == "iOS")
                     {
-                        // The comparison is numeric. For example, a device at "14.5" against a
-                        // minimum of "15" gives 14.5 < 15, so the alert is shown. Once the OS
+                        // The comparison goes part by part. For example, a device at "14.5.1"
+                        // against a minimum of "15" is older, so the alert is shown. Once the OS
                         // alert is shown, the app version check is skipped.
-                        if (float.Parse(_vDispo) < float.Parse(_vBD[2]))
+                        if (IsOlderVersion(_vDispo, _vBD[2]))
                         {
                             MainThread.BeginInvokeOnMainThread(async () =>
                             {
@@ -584,7 +584,7 @@ namespace miCitaPrevia.ViewModels
                     }
                     else if (Device.RuntimePlatform == "Android")
                     {
-                        if (float.Parse(_vDispo) < float.Parse(_vBD[1]))
+                        if (IsOlderVersion(_vDispo, _vBD[1]))
                         {
                             MainThread.BeginInvokeOnMainThread(async () =>
                             {
@@ -595,10 +595,9 @@ namespace miCitaPrevia.ViewModels
                     }
 
                     //Comprobar versión WS
-                    string _vWSDispo = AppInfo.VersionString.Replace(".", "");
-                    _vBD[0] = _vBD[0].Replace(".", "");
+                    string _vWSDispo = AppInfo.VersionString;
 
-                    if (float.Parse(_vWSDispo) < float.Parse(_vBD[0]))
+                    if (IsOlderVersion(_vWSDispo, _vBD[0]))
                     {
                         MainThread.BeginInvokeOnMainThread(async () => {
                             await _dialogService.DisplayAlertAsync(AppResources.subjectVersion, AppResources.messageVersionApp, AppResources.cerrar);
@@ -610,6 +609,22 @@ namespace miCitaPrevia.ViewModels
             {
                 Console.WriteLine(ex.Message);
             }
+        }
+
+        /// <summary>
+        /// Whether a dotted version ("14.5.1", "1.0.10") is older than another, part by part; a
+        /// missing part counts as 0.
+        /// </summary>
+        private static bool IsOlderVersion(string version, string minimum)
+        {
+            int[] v = Array.ConvertAll(version.Split('.'), int.Parse), m = Array.ConvertAll(minimum.Split('.'), int.Parse);
+            for (int i = 0; i < Math.Max(v.Length, m.Length); i++)
+            {
+                int a = i < v.Length ? v[i] : 0, b = i < m.Length ? m[i] : 0;
+                if (a != b)
+                    return a < b;
+            }
+            return false;
         }
 
         private bool CheckConnectivity()
@@ -822,6 +837,16 @@ namespace miCitaPrevia.ViewModels
             {
                 Console.WriteLine(ex.Message);
             }
+        }
+
+        /// <summary>
+        /// A list screen replaced by an absolute navigation lets the pushes go; the new one has
+        /// subscribed in its own SetOneSignal.
+        /// </summary>
+        public void Destroy()
+        {
+            OneSignal.Default.NotificationOpened -= PushOpened;
+            _eventAggregator.GetEvent<ShowPushEvent>().Unsubscribe(ShowPushOpened);
         }
 
         public async void ShowPushOpened(object arg)

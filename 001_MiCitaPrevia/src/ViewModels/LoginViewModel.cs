@@ -219,18 +219,17 @@ namespace miCitaPrevia.ViewModels
 
                 FavsModel favm = new FavsModel();
                 FavsServices favRest = new FavsServices();
+                // A minor can't be the owner: the check runs before the insert, so nothing is
+                // stored; the thrown message is what the catch shows to the user.
+                if (_sinfav == true && isMenor() == true)
+                {
+                    throw new System.Exception(AppResources.menorMsj);
+                }
                 // Propietario
                 bool resultadoSP = await favRest.InsertarFavorito(_cip.ToUpper(), _csv, _nExpedienteFav, user.datos.NumeroExpediente);
 
                 if (resultadoSP == true)
                 {
-                    // The minor check runs only after the insert reports success, so a refused
-                    // minor has already been sent to the service; the thrown message is what the
-                    // catch shows to the user.
-                    if (_sinfav == true && isMenor() == true)
-                    {
-                        throw new System.Exception(AppResources.menorMsj);
-                    }
                     // Insertamos el nExpediente del FAV
                     if (_sinfav == true)
                     {

@@ -218,9 +218,10 @@ namespace miCitaPrevia.ViewModels
                     // choose the right centre, or to delete the appointment and request it again.
                     _dialogService.DisplayAlertAsync(AppResources.information, "Ninguna cita coincide con el centro seleccionado, por favor seleccione el centro correcto o elimínela y vuelva a solicitarla", AppResources.aceptar);
                 }
+                return;
             }
-            // This switch runs after the agenda block above, whatever that block did. It runs on
-            // every call, and its case is picked by the "tipoview" value passed in on navigation.
+            // This switch runs only when no agenda code was passed, and its case is picked by the
+            // "tipoview" value passed in on navigation.
             switch (_tipoView)
             {
                 case "citamed":

@@ -30,9 +30,10 @@ namespace miCitaPrevia.ViewModels
         /// ActivaVista is started without being awaited, and Initialize starts it again, so
         /// favourites can be fetched twice. The reply that finishes last sets the list.
         /// </summary>
-        public SoporteViewSelectPatientModel(INavigationService navigationService)
+        public SoporteViewSelectPatientModel(INavigationService navigationService, IPageDialogService dialogService)
         {
             _navigationService = navigationService;
+            _dialogService = dialogService;
             ActivaVista();
             IsBusy = Status.NoVisible;
             SelectedFavCommand = new DelegateCommand<FavModel>(SelectedFavCommandExecute);
@@ -209,7 +210,7 @@ namespace miCitaPrevia.ViewModels
                 }             
                 NavigationParameters parameters = new NavigationParameters();
                 parameters.Add("datos", _userData);
-                await _navigationService.NavigateAsync("/Soporte/SoporteView23");
+                await _navigationService.NavigateAsync("/Soporte/SoporteView23", parameters);
               
             }
             catch (Exception ex)

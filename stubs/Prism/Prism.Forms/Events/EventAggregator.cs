@@ -51,6 +51,12 @@ namespace Prism.Events
                 _subscriptions.Add(new Subscription(action));
         }
 
+        public void Unsubscribe(Action<TPayload> action)
+        {
+            lock (_subscriptions)
+                _subscriptions.RemoveAll(s => s.Matches(action));
+        }
+
         public void Publish(TPayload payload)
         {
             var live = new List<Action<TPayload>>();
@@ -85,6 +91,9 @@ namespace Prism.Events
                     _method = action.GetMethodInfo();
                 }
             }
+
+            public bool Matches(Action<TPayload> action) =>
+                _static != null ? _static == action : _target.Target == action.Target && _method == action.GetMethodInfo();
 
             public Action<TPayload> GetAction()
             {

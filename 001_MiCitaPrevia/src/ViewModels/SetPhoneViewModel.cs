@@ -4,6 +4,7 @@ using Prism.Mvvm;
 using Prism.Navigation;
 using Prism.Services;
 using System;
+using System.Linq;
 using Xamarin.Forms;
 
 namespace miCitaPrevia.ViewModels
@@ -92,9 +93,9 @@ namespace miCitaPrevia.ViewModels
         private async void ContinueCommandExecute(String telefono)
         {
             double myNum;
-            // A number is accepted only if it parses as a number and its trimmed length is exactly
-            // 9. Otherwise the flag is raised and nothing is stored or navigated.
-            if (!Double.TryParse(telefono, out myNum) || telefono.Trim().Length != 9)
+            // A number is accepted only if it is exactly 9 digits. Otherwise the flag is raised and
+            // nothing is stored or navigated.
+            if (!Double.TryParse(telefono, out myNum) || telefono.Trim().Length != 9 || !telefono.All(char.IsDigit))
             {
                 _phoneError = true;
 

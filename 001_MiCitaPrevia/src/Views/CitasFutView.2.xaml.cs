@@ -19,7 +19,7 @@ namespace miCitaPrevia.Views
 
         /// <summary>
         /// Builds one appointment card in code. Every binding without a source resolves against the
-        /// card's own BindingContext, which is the appointment item. Rows 0 to 6 are declared in
+        /// card's own BindingContext, which is the appointment item. Rows 0 to 7 are declared in
         /// the grid.
         /// </summary>
         private View CreateCitaItemView()
@@ -38,6 +38,7 @@ namespace miCitaPrevia.Views
                 },
                 RowDefinitions =
                 {
+                    new RowDefinition { Height = GridLength.Auto },
                     new RowDefinition { Height = GridLength.Auto },
                     new RowDefinition { Height = GridLength.Auto },
                     new RowDefinition { Height = GridLength.Auto },
@@ -177,7 +178,7 @@ namespace miCitaPrevia.Views
             // a card can allow either action, both or neither.
             deleteButton.SetBinding(VisualElement.IsVisibleProperty, new Binding("SePuedeBorrar"));
             AutomationProperties.SetIsInAccessibleTree(deleteButton, true);
-            AutomationProperties.SetHelpText(deleteButton, AppResources.CitasIX);
+            AutomationProperties.SetHelpText(deleteButton, AppResources.pushIV);
             deleteButton.SetBinding(Button.CommandProperty, new Binding("BindingContext.DeleteCommand", source: CollectionList));
             deleteButton.SetBinding(Button.CommandParameterProperty, new Binding("."));
             grid.Children.Add(deleteButton);

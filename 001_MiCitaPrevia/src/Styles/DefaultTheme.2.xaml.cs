@@ -3,7 +3,6 @@ using Xamarin.Forms.Xaml;
 
 namespace miCitaPrevia.Styles
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class DefaultTheme : ResourceDictionary
     {
     }

@@ -160,10 +160,12 @@ namespace miCitaPrevia.Tests
             lock (app.Store.Sync)
                 Assert.Equal("612345678", app.Store.Citas.Single(c => c.Codigo == "1002").Telefono);
 
-            // A non-success status from the server is an error, not a change.
+            // A non-success status from the server is an error, not a change (the list's reloads
+            // fail beside it, each with its own alert).
             app.Do("tap Cambiar el teléfono");
             app.Unserve("UrlServicesWebSetting");
-            Assert.Contains("Se ha producido un error NotFound", app.Do("type 2 698765432"));
+            app.Do("type 2 698765432", "tap Aceptar", "tap Aceptar", "tap Aceptar");
+            Assert.Contains("Se ha producido un error NotFound", app.Output.ToString());
             lock (app.Store.Sync)
                 Assert.Equal("612345678", app.Store.Citas.Single(c => c.Codigo == "1002").Telefono);
         }

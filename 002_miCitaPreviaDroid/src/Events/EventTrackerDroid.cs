@@ -58,11 +58,11 @@ namespace miCitaPrevia.Droid.Events
                     return;
                 }
 
-                foreach (var para in parameters)
+                foreach (var parameter in parameters)
                 {
                     // Each value is stored as a string; a repeated key in the bundle would keep
                     // the last value written.
-                    bundle.PutString(para.Key, para.Value);
+                    bundle.PutString(parameter.Key, parameter.Value);
                 }
 
                 firebase.LogEvent(eventId, bundle);

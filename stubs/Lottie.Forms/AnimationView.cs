@@ -1,6 +1,6 @@
 // Stand-in for Lottie.Forms (AnimationView, RepeatMode): written from this app's callers
 // (UserControls/LoadingView.xaml, UserControls/ConfirmCita.xaml, Views/IntroView.xaml,
-// Views/OpenPushView.xaml, Views/CitaNewAccView.4.xaml).
+// Views/OpenPushView.xaml, Views/CitaNewAccView.xaml).
 using Xamarin.Forms;
 
 namespace Lottie.Forms

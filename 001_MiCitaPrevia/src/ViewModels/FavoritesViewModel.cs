@@ -313,7 +313,6 @@ namespace miCitaPrevia.ViewModels
                 RaisePropertyChanged("IsBusy");
 
                 LoginServices _loginServices = new LoginServices();
-                _userData = new UserData();
                 // The CIP is sent upper-cased whatever case it was stored in.
                 _userData = await _loginServices.ConsultarDemandante(_selectedItem.CIP.ToUpper());
 

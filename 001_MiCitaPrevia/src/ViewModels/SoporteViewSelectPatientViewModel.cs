@@ -180,12 +180,12 @@ namespace miCitaPrevia.ViewModels
                 }
 
 
-                FavsServices acs = new FavsServices();
-                FavsModel idcias = await acs.ListFavoritos();
+                FavsServices favsServices = new FavsServices();
+                FavsModel favsModel = await favsServices.ListFavoritos();
 
                 // The list is replaced by a new collection rather than edited in place. An empty
                 // datos gives an empty list. A null datos throws, and the catch reports it.
-                _favoritesItems = new ObservableCollection<FavModel>(idcias.datos);
+                _favoritesItems = new ObservableCollection<FavModel>(favsModel.datos);
                
 
                 RaisePropertyChanged("FavoritesItems");
@@ -243,11 +243,10 @@ namespace miCitaPrevia.ViewModels
                 IsBusy = Status.Visible;
                 RaisePropertyChanged("IsBusy");
 
-                LoginServices acs = new LoginServices();
-                _userData = new UserData();
+                LoginServices loginServices = new LoginServices();
                 // The code is sent upper-cased, whatever case it was saved in. A null CIP throws
                 // here and is reported by the catch.
-                _userData = await acs.ConsultarDemandante(_selectedItem.CIP.ToUpper());
+                _userData = await loginServices.ConsultarDemandante(_selectedItem.CIP.ToUpper());
                 // A reply carrying an error object stops here and shows its descripcion. The
                 // finally block still hides the indicator.
                 if (_userData.error != null)

@@ -1,10 +1,9 @@
 namespace miCitaPrevia.Views
 {
-    #pragma warning disable
     public partial class HelpView : global::Xamarin.Forms.ContentPage
     {
         
-        private sealed partial class t {
+        private sealed partial class OptionsHelpTemplate {
             /// <summary>
             /// Builds the help page tree in display order: section titles styled with
             /// "TitleStyleSCS", body text with "BodyStyleSCS", all inside a scroll view so long

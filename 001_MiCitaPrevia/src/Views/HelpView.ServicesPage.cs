@@ -16,7 +16,7 @@ namespace miCitaPrevia.Views
             /// </summary>
             internal object LoadDataTemplate()
             {
-                var result = new ScrollView
+                return new ScrollView
                 {
                     Content = new StackLayout
                     {
@@ -37,7 +37,6 @@ namespace miCitaPrevia.Views
                         }
                     }
                 };
-                return result;
             }
 
             /// <summary>

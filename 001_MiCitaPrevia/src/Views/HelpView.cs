@@ -13,7 +13,7 @@ namespace miCitaPrevia.Views
         private object LoadPageITemplate() => new HelpViewInfo();
         private object LoadPageIITemplate() => CreateHelpContent();
         private object LoadPageIIITemplate() => new HelpContentTemplate().LoadDataTemplate();
-        private object LoadPageIVTemplate() => new t().LoadDataTemplate();
+        private object LoadPageIVTemplate() => new OptionsHelpTemplate().LoadDataTemplate();
 
         /// <summary>
         /// Builds the page in code; app-level styles must already exist in

@@ -1,6 +1,5 @@
 using miCitaPrevia.Resx;
 using miCitaPrevia.Models;
-using Prism.Common;
 using Prism.Navigation;
 using Prism.Services;
 using Xamarin.CommunityToolkit.Extensions;
@@ -30,7 +29,7 @@ namespace miCitaPrevia.Views.Soporte
         public void Initialize(INavigationParameters parameters)
         {
             _navigationService = (INavigationService)parameters["_navigationService"];
-            _dialogService = (IPageDialogService)((IParameters)parameters)["_dialogService"];
+            _dialogService = (IPageDialogService)parameters["_dialogService"];
             _userData = (UserData)parameters["datos"];
          
             _dni = _userData.datos.NumeroDocumento;
@@ -42,7 +41,7 @@ namespace miCitaPrevia.Views.Soporte
             // This is built in code because the values only arrive here. Labels pair with inputs
             // by number: 4 is CIP and 5 is DNI. Rows 2 and 6 start empty. The form is appended to
             // the root StackLayout from the XAML, so each call adds another copy.
-            PlantillaSoporteInputCustom PlantillaSoporteInputCustom = new PlantillaSoporteInputCustom
+            PlantillaSoporteInputCustom plantilla = new PlantillaSoporteInputCustom
             {
                 InputLabel6Text = AppResources.wrongDate,
                 InputLabel7Text = AppResources.SupportCentro,
@@ -61,7 +60,7 @@ namespace miCitaPrevia.Views.Soporte
                 TextMessageText = AppResources.Support23Mensj,
 
             };
-            ((StackLayout)this.Content).Children.Add(PlantillaSoporteInputCustom);
+            ((StackLayout)this.Content).Children.Add(plantilla);
             #endregion
         }
     }

@@ -3,7 +3,6 @@ using Xamarin.Forms.Xaml;
 using Prism.Navigation;
 using Prism.Services;
 using miCitaPrevia.Resx;
-using Prism.Common;
 using miCitaPrevia.Models;
 using Xamarin.CommunityToolkit.Extensions;
 
@@ -33,7 +32,7 @@ namespace miCitaPrevia.Views.Soporte
         public void Initialize(INavigationParameters parameters)
         {
             _navigationService = (INavigationService)parameters["_navigationService"];
-            _dialogService = (IPageDialogService)((IParameters)parameters)["_dialogService"];
+            _dialogService = (IPageDialogService)parameters["_dialogService"];
             _userData = (UserData)parameters["datos"];
 
             // The "datos" parameter must hold a UserData with non-null datos and CentrosCias, or
@@ -44,7 +43,7 @@ namespace miCitaPrevia.Views.Soporte
             unCentro = _userData.datos.CentrosCias.NombreCentro;
 
             //Control de datos personalizado
-            PlantillaSoporteInputCustom PlantillaSoporteInputCustom = new PlantillaSoporteInputCustom
+            PlantillaSoporteInputCustom plantilla = new PlantillaSoporteInputCustom
             {
                 InputLabel5Text = "DNI",
                 InputLabel7Text = AppResources.SupportCentro,
@@ -64,7 +63,7 @@ namespace miCitaPrevia.Views.Soporte
                 TextMessageText = AppResources.Support24Mensj,
 
             };
-            ((StackLayout)this.Content).Children.Add(PlantillaSoporteInputCustom);
+            ((StackLayout)this.Content).Children.Add(plantilla);
             
         }
     }

@@ -26,9 +26,9 @@ namespace miCitaPrevia.Views.Soporte
         {
          
             // If any of these keys holds a value of another type, the cast throws.
-            _navigationService = (INavigationService)((IParameters)parameters)["_navigationService"];
-            _nombre = (string)((IParameters)parameters)["nombre"];
-            CIP = (string)((IParameters)parameters)["CIP"];
+            _navigationService = (INavigationService)parameters["_navigationService"];
+            _nombre = (string)parameters["nombre"];
+            CIP = (string)parameters["CIP"];
             // Fields 2 and 6 are hidden on this screen. SoporteView5 keeps field 2 for the problem
             // description.
             PlantillaSoporteInputCustom inputCustom = new PlantillaSoporteInputCustom

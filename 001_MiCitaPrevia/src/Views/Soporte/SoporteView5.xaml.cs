@@ -24,9 +24,9 @@ namespace miCitaPrevia.Views.Soporte
         public void Initialize(INavigationParameters parameters)
         {
            
-            _navigationService = (INavigationService)((IParameters)parameters)["_navigationService"];
-            _nombre= (string)((IParameters)parameters)["nombre"];
-            CIP = (string)((IParameters)parameters)["CIP"];
+            _navigationService = (INavigationService)parameters["_navigationService"];
+            _nombre= (string)parameters["nombre"];
+            CIP = (string)parameters["CIP"];
             // Only field 6 is hidden here. Field 2 stays visible and starts empty so the patient
             // can type the problem.
             PlantillaSoporteInputCustom inputCustom = new PlantillaSoporteInputCustom

@@ -2,7 +2,6 @@
 // Entries are kept in order and a key may repeat; a read gives the first match, or null.
 using System.Collections;
 using System.Collections.Generic;
-using Prism.Navigation;
 
 namespace Prism.Common
 {

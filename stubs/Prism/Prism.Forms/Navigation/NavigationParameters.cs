@@ -1,11 +1,10 @@
 // Stand-in for Prism (Prism.Core, Prism.Forms): navigation parameters, written from this app's
-// callers. IParameters lives here (not in Prism.Common) because some of the app's files use it with
-// only `using Prism.Navigation;`.
+// callers.
 using System;
 using System.Collections.Generic;
 using Prism.Common;
 
-namespace Prism.Navigation
+namespace Prism.Common
 {
     public interface IParameters : IEnumerable<KeyValuePair<string, object>>
     {
@@ -14,7 +13,10 @@ namespace Prism.Navigation
         void Add(string key, object value);
         bool ContainsKey(string key);
     }
+}
 
+namespace Prism.Navigation
+{
     public interface INavigationParameters : IParameters
     {
     }

@@ -53,7 +53,7 @@ namespace miCitaPrevia.Services
                 if (response.IsSuccessStatusCode)
                 {
                     _fechasLibres = JsonConvert.DeserializeObject<FechasLibres>(await response.Content.ReadAsStringAsync());
-                };
+                }
 
                 return _fechasLibres;
             }
@@ -99,7 +99,7 @@ namespace miCitaPrevia.Services
                 if (response.IsSuccessStatusCode)
                 {
                     _horasLibres = JsonConvert.DeserializeObject<HorasLibres>(await response.Content.ReadAsStringAsync());
-                };
+                }
 
                 return _horasLibres;
             }

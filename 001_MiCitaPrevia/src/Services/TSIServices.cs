@@ -19,13 +19,13 @@ namespace miCitaPrevia.Services
         /// </summary>
         public async Task<VerUsuTSIModel> VerificarUsuarioTSI(string _cip, string _cvv)
         {
-            VerUsuTSIModel users = null;
+            VerUsuTSIModel result = null;
 
             var uri = Settings.UrlServicesWebTSI + "verificarIdentidadTSI";
             var client = new HttpClient();
             client.DefaultRequestHeaders.Accept.Add(new MediaTypeWithQualityHeaderValue("application/json"));
 
-            PostVerificarUsuario pu = new PostVerificarUsuario
+            PostVerificarUsuario postVerificarUsuario = new PostVerificarUsuario
             {
                 cip = _cip,
                 cvv = _cvv,
@@ -34,13 +34,13 @@ namespace miCitaPrevia.Services
 
             try
             {
-                var reqSerialized = JsonConvert.SerializeObject(pu);
+                var reqSerialized = JsonConvert.SerializeObject(postVerificarUsuario);
                 client.DefaultRequestHeaders.Add("request", reqSerialized);
 
                 var response = await client.GetAsync(uri);
                 if (response.IsSuccessStatusCode)
                 {
-                    users = JsonConvert.DeserializeObject<VerUsuTSIModel>(await response.Content.ReadAsStringAsync());
+                    result = JsonConvert.DeserializeObject<VerUsuTSIModel>(await response.Content.ReadAsStringAsync());
                 }
                 else
                 {
@@ -49,17 +49,17 @@ namespace miCitaPrevia.Services
 
                 // A successful status with a "null" or empty body deserializes to null; treated as
                 // a service failure.
-                if (users == null)
+                if (result == null)
                 {
                     throw new Exception(AppResources.errorContactSW);
-                };
+                }
 
-                if (users.error != null)
+                if (result.error != null)
                 {
-                    throw new Exception(users.error.descripcion);
-                };
+                    throw new Exception(result.error.descripcion);
+                }
 
-                return users;
+                return result;
             }
             catch (Exception ex)
             {

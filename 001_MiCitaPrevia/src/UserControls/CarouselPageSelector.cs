@@ -19,8 +19,8 @@ namespace miCitaPrevia.UserControls
         protected override DataTemplate OnSelectTemplate(object item, BindableObject container)
         {
             // The item must be a PageTemplateModel. Any other type throws InvalidCastException.
-            PageTemplateModel documentViewModel = (PageTemplateModel)item;
-            switch (documentViewModel.Pagina)
+            PageTemplateModel pageModel = (PageTemplateModel)item;
+            switch (pageModel.Pagina)
             {
                 case "1":
                     return PageI_Template;

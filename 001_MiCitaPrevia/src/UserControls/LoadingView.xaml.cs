@@ -32,7 +32,6 @@ namespace miCitaPrevia.UserControls
         //Metodo que se llama cuando cambia el titulo
         private static void TitleTextPropertyChanged(BindableObject bindable, object oldValue, object newValue)
         {
-            var uc = (LoadingView)bindable;
         }
 
         //Los estados de visibilidad de la capa de carga
@@ -78,11 +77,11 @@ namespace miCitaPrevia.UserControls
             get { return (Status)GetValue(EstadoProperty); }
             // The fade starts before the value is stored, and the setter returns at the first
             // await, so the transition keeps running afterwards.
-            set { IntermediateMethod(value); SetValue(EstadoProperty, value); }
+            set { AnimateEstado(value); SetValue(EstadoProperty, value); }
         }
         
         //Metodo que realiza la transicion
-        private async void IntermediateMethod(Status value)
+        private async void AnimateEstado(Status value)
         {
             //establecemos el estado visible u oculto
             if (value.Equals(Status.Visible))

@@ -62,11 +62,11 @@ namespace miCitaPrevia.UserControls
             get => (Status)GetValue(EstadoProperty);
             set
             {
-                IntermediateMethod(value);
+                AnimateEstado(value);
                 SetValue(EstadoProperty, value);
             }
         }
-        private async void IntermediateMethod(Status value)
+        private async void AnimateEstado(Status value)
         {
             if (value.Equals(Status.Visible))
             {

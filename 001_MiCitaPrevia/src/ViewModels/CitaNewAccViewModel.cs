@@ -107,20 +107,19 @@ namespace miCitaPrevia.ViewModels
             _codigo = (string)parameters["Codigo"];
             _vieneDeCitFut = (bool)parameters["vieneDeCitFut"];
 
-            // size is the last index, so the loops below run with <=. An empty centre array gives
-            // -1 and no agenda codes are collected.
-            int size = _userData.datos.centrosCIAS.Length - 1;
+            // The loops below run with <= up to the last index. An empty centre array gives -1 and
+            // no agenda codes are collected.
+            int lastIndex = _userData.datos.centrosCIAS.Length - 1;
 
             switch (_tipoView)
             {
                 case "citamedpresencial":
                     TitleView = AppResources.servMed;
-                    for (int i = 0; i <= size; i++)
+                    for (int i = 0; i <= lastIndex; i++)
                     {
                         if (_userData.datos.centrosCIAS[i].AgendaMedicina != null)
                         {
-                            CentrosCia centroscia = new CentrosCia();
-                            centroscia = _userData.datos.centrosCIAS[i];
+                            CentrosCia centroscia = _userData.datos.centrosCIAS[i];
                             listaAgenda.Add(centroscia.AgendaMedicina.Codigo);
                         }
                     }
@@ -136,12 +135,11 @@ namespace miCitaPrevia.ViewModels
                     break;
                 case "citamedphone":
                     TitleView = AppResources.servMedIIA;
-                    for (int i = 0; i <= size; i++)
+                    for (int i = 0; i <= lastIndex; i++)
                     {
                         if (_userData.datos.centrosCIAS[i].AgendaMedicina != null)
                         {
-                            CentrosCia centroscia = new CentrosCia();
-                            centroscia = _userData.datos.centrosCIAS[i];
+                            CentrosCia centroscia = _userData.datos.centrosCIAS[i];
                             listaAgenda.Add(centroscia.AgendaMedicina.Codigo);
                         }
                     }
@@ -157,12 +155,11 @@ namespace miCitaPrevia.ViewModels
                     break;
                 case "citaenfpresencial":
                     TitleView = AppResources.servEnf;
-                    for (int i = 0; i <= size; i++)
+                    for (int i = 0; i <= lastIndex; i++)
                     {
                         if (_userData.datos.centrosCIAS[i].AgendaEnfermeria != null)
                         {
-                            CentrosCia centroscia = new CentrosCia();
-                            centroscia = _userData.datos.centrosCIAS[i];
+                            CentrosCia centroscia = _userData.datos.centrosCIAS[i];
                             listaAgenda.Add(centroscia.AgendaEnfermeria.Codigo);
                         }
                     }
@@ -175,12 +172,11 @@ namespace miCitaPrevia.ViewModels
                     break;
                 case "citaenfphone":
                     TitleView = AppResources.servEnfIIA;
-                    for (int i = 0; i <= size; i++)
+                    for (int i = 0; i <= lastIndex; i++)
                     {
                         if (_userData.datos.centrosCIAS[i].AgendaEnfermeria != null)
                         {
-                            CentrosCia centroscia = new CentrosCia();
-                            centroscia = _userData.datos.centrosCIAS[i];
+                            CentrosCia centroscia = _userData.datos.centrosCIAS[i];
                             listaAgenda.Add(centroscia.AgendaEnfermeria.Codigo);
                         }
                     }
@@ -194,12 +190,11 @@ namespace miCitaPrevia.ViewModels
                     break;
                 case "citamatpresencial":
                     TitleView = AppResources.servMat;
-                    for (int i = 0; i <= size; i++)
+                    for (int i = 0; i <= lastIndex; i++)
                     {
                         if (_userData.datos.centrosCIAS[i].AgendaMatrona != null)
                         {
-                            CentrosCia centroscia = new CentrosCia();
-                            centroscia = _userData.datos.centrosCIAS[i];
+                            CentrosCia centroscia = _userData.datos.centrosCIAS[i];
                             listaAgenda.Add(centroscia.AgendaMatrona.Codigo);
                         }
                     }
@@ -212,12 +207,11 @@ namespace miCitaPrevia.ViewModels
                     break;
                 case "citamatphone":
                     TitleView = AppResources.servMatIIA;
-                    for (int i = 0; i <= size; i++)
+                    for (int i = 0; i <= lastIndex; i++)
                     {
                         if (_userData.datos.centrosCIAS[i].AgendaMatrona != null)
                         {
-                            CentrosCia centroscia = new CentrosCia();
-                            centroscia = _userData.datos.centrosCIAS[i];
+                            CentrosCia centroscia = _userData.datos.centrosCIAS[i];
                             listaAgenda.Add(centroscia.AgendaMatrona.Codigo);
                         }
                     }
@@ -231,12 +225,11 @@ namespace miCitaPrevia.ViewModels
                     break;
                 case "citatrabsocpresencial":
                     TitleView = AppResources.servTSIA;
-                    for (int i = 0; i <= size; i++)
+                    for (int i = 0; i <= lastIndex; i++)
                     {
                         if (_userData.datos.centrosCIAS[i].AgendaTrabSocial != null)
                         {
-                            CentrosCia centroscia = new CentrosCia();
-                            centroscia = _userData.datos.centrosCIAS[i];
+                            CentrosCia centroscia = _userData.datos.centrosCIAS[i];
                             listaAgenda.Add(centroscia.AgendaTrabSocial.Codigo);
                         }
                     }
@@ -249,12 +242,11 @@ namespace miCitaPrevia.ViewModels
                     break;
                 case "citatrabsocphone":
                     TitleView = AppResources.servTSIIA;
-                    for (int i = 0; i <= size; i++)
+                    for (int i = 0; i <= lastIndex; i++)
                     {
                         if (_userData.datos.centrosCIAS[i].AgendaTrabSocial != null)
                         {
-                            CentrosCia centroscia = new CentrosCia();
-                            centroscia = _userData.datos.centrosCIAS[i];
+                            CentrosCia centroscia = _userData.datos.centrosCIAS[i];
                             listaAgenda.Add(centroscia.AgendaTrabSocial.Codigo);
                         }
                     }
@@ -268,12 +260,11 @@ namespace miCitaPrevia.ViewModels
                     break;
                 case "citaodontpresencial":
                     TitleView = AppResources.servSOIA;
-                    for (int i = 0; i <= size; i++)
+                    for (int i = 0; i <= lastIndex; i++)
                     {
                         if (_userData.datos.centrosCIAS[i].AgendaOdonto != null)
                         {
-                            CentrosCia centroscia = new CentrosCia();
-                            centroscia = _userData.datos.centrosCIAS[i];
+                            CentrosCia centroscia = _userData.datos.centrosCIAS[i];
                             listaAgenda.Add(centroscia.AgendaOdonto.Codigo);
                         }
                     }
@@ -286,12 +277,11 @@ namespace miCitaPrevia.ViewModels
                     break;
                 case "citaodontphone":
                     TitleView = AppResources.servSOIIA;
-                    for (int i = 0; i <= size; i++)
+                    for (int i = 0; i <= lastIndex; i++)
                     {
                         if (_userData.datos.centrosCIAS[i].AgendaOdonto != null)
                         {
-                            CentrosCia centroscia = new CentrosCia();
-                            centroscia = _userData.datos.centrosCIAS[i];
+                            CentrosCia centroscia = _userData.datos.centrosCIAS[i];
                             listaAgenda.Add(centroscia.AgendaOdonto.Codigo);
                         }
                     }
@@ -305,12 +295,11 @@ namespace miCitaPrevia.ViewModels
                     break;
                 case "citacovidpresencial":
                     TitleView = AppResources.servCovid;
-                    for (int i = 0; i <= size; i++)
+                    for (int i = 0; i <= lastIndex; i++)
                     {
                         if (_userData.datos.centrosCIAS[i].AgendaVacunacion != null)
                         {
-                            CentrosCia centroscia = new CentrosCia();
-                            centroscia = _userData.datos.centrosCIAS[i];
+                            CentrosCia centroscia = _userData.datos.centrosCIAS[i];
                             listaAgenda.Add(centroscia.AgendaVacunacion.Codigo);
                         }
                     }
@@ -323,12 +312,11 @@ namespace miCitaPrevia.ViewModels
                     break;
                 case "citatranscanphone":
                     TitleView = AppResources.servTransI;
-                    for (int i = 0; i <= size; i++)
+                    for (int i = 0; i <= lastIndex; i++)
                     {
                         if (_userData.datos.centrosCIAS[i].AgendaTranscan != null)
                         {
-                            CentrosCia centroscia = new CentrosCia();
-                            centroscia = _userData.datos.centrosCIAS[i];
+                            CentrosCia centroscia = _userData.datos.centrosCIAS[i];
                             listaAgenda.Add(centroscia.AgendaTranscan.Codigo);
                         }
                     }
@@ -765,12 +753,10 @@ namespace miCitaPrevia.ViewModels
 
                     // Reached when no appointment in this service's agendas produced a load and
                     // returned. The booking is a new one, so isModificable is cleared.
-                    NewCitaServices _newCitaServices1 = new NewCitaServices();
-
                     _isModificable = false;
                     RaisePropertyChanged("isModificable");
 
-                    _fechasLibresList = await _newCitaServices1.FechasLibres(_userData.datos.NumeroExpediente, _agendaOrigen, _codcentroOrigen, _FirstDateToRead, Settings.NumDiasKeySetting, _isCitaPhone, _codigo);
+                    _fechasLibresList = await _newCitaServices.FechasLibres(_userData.datos.NumeroExpediente, _agendaOrigen, _codcentroOrigen, _FirstDateToRead, Settings.NumDiasKeySetting, _isCitaPhone, _codigo);
                     if (_fechasLibresList.ErrorFL != null)
                     {
                         await _dialogService.DisplayAlertAsync(AppResources.information, _fechasLibresList.ErrorFL.descripcion, AppResources.aceptar);
@@ -904,15 +890,15 @@ namespace miCitaPrevia.ViewModels
             {
                 FechasList fecha = _fechaselected;
                 var temp = _fechasitem;
-                foreach (var fechastemp in temp)
+                foreach (var item in temp)
                 {
-                    if (fechastemp.Fecha == fecha.Fecha)
+                    if (item.Fecha == fecha.Fecha)
                     {
-                        fechastemp.IsCheck = true;
+                        item.IsCheck = true;
                     }
                     else
                     {
-                        fechastemp.IsCheck = false;
+                        item.IsCheck = false;
                     }
                 }
                 // A new collection is assigned and FechasItems is raised so the list rebinds and
@@ -934,7 +920,6 @@ namespace miCitaPrevia.ViewModels
         {
             IsBusy = Status.Visible;
             RaisePropertyChanged("IsBusy");
-            DatosHL datosHL = new DatosHL();
             try
             {
                 NewCitaServices _newCitaServices = new NewCitaServices();
@@ -1006,17 +991,17 @@ namespace miCitaPrevia.ViewModels
 
             try
             {
-                NewCitaModel horatemp = _horaSelected;
+                NewCitaModel hora = _horaSelected;
                 var temp = _horaslibrestrans;
-                foreach(var horatemps in temp)
+                foreach(var item in temp)
                 {
-                    if(horatemps.Hora == horatemp.Hora)
+                    if(item.Hora == hora.Hora)
                     {
-                        horatemps.IsCheck = true;
+                        item.IsCheck = true;
                     }
                     else
                     {
-                        horatemps.IsCheck = false;
+                        item.IsCheck = false;
                     }
                 }
                 // New collection plus notification so the hour list redraws its check marks, as in

@@ -284,16 +284,16 @@ namespace miCitaPrevia.ViewModels
                 // with a two-button alert; both return before any call unless the user confirms.
                 if (Device.RuntimePlatform == Device.iOS)
                 {
-                    var v = await _dialogService.DisplayActionSheetAsync(confirm, AppResources.cancelar, AppResources.borrar);
-                    if (v != AppResources.borrar)
+                    var action = await _dialogService.DisplayActionSheetAsync(confirm, AppResources.cancelar, AppResources.borrar);
+                    if (action != AppResources.borrar)
                     {
                         return;
                     }
                 }
                 else
                 {
-                    var v = await _dialogService.DisplayAlertAsync(AppResources.information, confirm, AppResources.aceptar, AppResources.cancelar);
-                    if (!v)
+                    var accepted = await _dialogService.DisplayAlertAsync(AppResources.information, confirm, AppResources.aceptar, AppResources.cancelar);
+                    if (!accepted)
                     {
                         return;
                     }
@@ -342,19 +342,19 @@ namespace miCitaPrevia.ViewModels
 
             // The selected centre becomes the user's current centre before navigating.
             _userData.datos.CentrosCias = _userData.datos.centrosCIAS[opcion];
-            NavigationParameters _parameters2 = new NavigationParameters();
-            _parameters2.Add("UserData", _userData);
-            _parameters2.Add("vieneDeCitFut", true);
-            _parameters2.Add("CodigoAgenda", codigoAgenda);
-            _parameters2.Add("CodigoCita", codigoCita);
+            NavigationParameters _parameters = new NavigationParameters();
+            _parameters.Add("UserData", _userData);
+            _parameters.Add("vieneDeCitFut", true);
+            _parameters.Add("CodigoAgenda", codigoAgenda);
+            _parameters.Add("CodigoCita", codigoCita);
 
             // Appointments on a vaccination agenda hide the phone-appointment option on the next
             // screen.
-            if (listaCovi.Contains(codigoAgenda)) _parameters2.Add("ShowCitaTelefonica", false);
+            if (listaCovi.Contains(codigoAgenda)) _parameters.Add("ShowCitaTelefonica", false);
 
             await _navigationService.NavigateAsync(
                 uri: "ServOptionsView",
-                parameters: _parameters2);
+                parameters: _parameters);
         }
 
         #region ModificarCita
@@ -380,17 +380,16 @@ namespace miCitaPrevia.ViewModels
             _parameters.Add("UserData", _userData);
             _parameters.Add("vieneDeCitFut", true);
             _parameters.Add("CodigoAgenda", codigoAgenda);
-            int counter = _userData.datos.centrosCIAS.Length - 1;
+            int lastIndex = _userData.datos.centrosCIAS.Length - 1;
             try
             {
                 // Each call appends the vaccination agenda codes again, so listaCovi can hold
                 // duplicates; Contains still answers correctly.
-                for (int i = 0; i <= counter; i++)
+                for (int i = 0; i <= lastIndex; i++)
                 {
                     if (_userData.datos.centrosCIAS[i].AgendaVacunacion != null)
                     {
-                        CentrosCia cent = new CentrosCia();
-                        cent = _userData.datos.centrosCIAS[i];
+                        CentrosCia cent = _userData.datos.centrosCIAS[i];
                         listaCovi.Add(cent.AgendaVacunacion.Codigo);
                     }
                 }
@@ -411,7 +410,7 @@ namespace miCitaPrevia.ViewModels
                 {
                     // One extra slot for the cancel button, which takes the last index.
                     IActionSheetButton[] _listaCentros = new IActionSheetButton[_userData.datos.centrosCIAS.Length + 1];
-                    for (int i = 0; i <= counter; i++)
+                    for (int i = 0; i <= lastIndex; i++)
                     {
                         IActionSheetButton button = ActionSheetButton.CreateButton(_userData.datos.centrosCIAS[i].NombreCentro, SeleccionCentros, i);
                         _listaCentros[i] = button;
@@ -419,8 +418,8 @@ namespace miCitaPrevia.ViewModels
 
                     if (listaCovi.Contains(codigoAgenda)) _parameters.Add("ShowCitaTelefonica", false);
 
-                    IActionSheetButton cButton = ActionSheetButton.CreateCancelButton(AppResources.cancelar, SeleccionCentros, -1);
-                    _listaCentros[_userData.datos.centrosCIAS.Length] = cButton;
+                    IActionSheetButton cancelButton = ActionSheetButton.CreateCancelButton(AppResources.cancelar, SeleccionCentros, -1);
+                    _listaCentros[_userData.datos.centrosCIAS.Length] = cancelButton;
                     codigoAgenda = _cita.AgendaOrigenCita.CodigoAgenda;
                     await _dialogService.DisplayActionSheetAsync(AppResources.CentroSelectI, _listaCentros);
 

@@ -101,20 +101,19 @@ namespace miCitaPrevia.ViewModels
             // is then chosen by which agenda list holds that code, not by the view type.
             if (_codigoAgenda != "")
             {
-                // This is the index of the last centre, so every loop below covers indices 0 to i
-                // inclusive.
-                int i = _userData.datos.centrosCIAS.Length - 1;
+                // This is the index of the last centre, so every loop below covers indices 0 to
+                // lastIndex inclusive.
+                int lastIndex = _userData.datos.centrosCIAS.Length - 1;
                 #region Medicina
                 List<string> midlist = new List<string>();
                 CentrosCia midcenter;
                 // This collects the medical agenda code of every centre that has one. Centres
                 // without a medical agenda are skipped, so the list may be shorter than the centre
                 // array.
-                for (int k = 0; k <= i; k++)
+                for (int k = 0; k <= lastIndex; k++)
                 {
                     if (_userData.datos.centrosCIAS[k].AgendaMedicina != null)
                     {
-                        midcenter = new CentrosCia();
                         midcenter = _userData.datos.centrosCIAS[k];
                         midlist.Add(midcenter.AgendaMedicina.Codigo);
                     }
@@ -123,11 +122,10 @@ namespace miCitaPrevia.ViewModels
                 #region Enfermeria
                 List<string> enflist = new List<string>();
                 CentrosCia enfcenter;
-                for (int k = 0; k <= i; k++)
+                for (int k = 0; k <= lastIndex; k++)
                 {
                     if (_userData.datos.centrosCIAS[k].AgendaEnfermeria != null)
                     {
-                        enfcenter = new CentrosCia();
                         enfcenter = _userData.datos.centrosCIAS[k];
                         enflist.Add(enfcenter.AgendaEnfermeria.Codigo);
                     }
@@ -136,11 +134,10 @@ namespace miCitaPrevia.ViewModels
                 #region Vacunacion
                 List<string> covlist = new List<string>();
                 CentrosCia covcenter;
-                for (int k = 0; k <= i; k++)
+                for (int k = 0; k <= lastIndex; k++)
                 {
                     if (_userData.datos.centrosCIAS[k].AgendaVacunacion != null)
                     {
-                        covcenter = new CentrosCia();
                         covcenter = _userData.datos.centrosCIAS[k];
                         covlist.Add(covcenter.AgendaVacunacion.Codigo);
                     }
@@ -149,11 +146,10 @@ namespace miCitaPrevia.ViewModels
                 #region TrabSoc
                 List<string> tslist = new List<string>();
                 CentrosCia tscenter;
-                for (int k = 0; k <= i; k++)
+                for (int k = 0; k <= lastIndex; k++)
                 {
                     if (_userData.datos.centrosCIAS[k].AgendaTrabSocial != null)
                     {
-                        tscenter = new CentrosCia();
                         tscenter = _userData.datos.centrosCIAS[k];
                         tslist.Add(tscenter.AgendaTrabSocial.Codigo);
                     }
@@ -162,11 +158,10 @@ namespace miCitaPrevia.ViewModels
                 #region Odonto
                 List<string> odolist = new List<string>();
                 CentrosCia odocenter;
-                for (int k = 0; k <= i; k++)
+                for (int k = 0; k <= lastIndex; k++)
                 {
                     if (_userData.datos.centrosCIAS[k].AgendaOdonto != null)
                     {
-                        odocenter = new CentrosCia();
                         odocenter = _userData.datos.centrosCIAS[k];
                         odolist.Add(odocenter.AgendaOdonto.Codigo);
                     }
@@ -175,11 +170,10 @@ namespace miCitaPrevia.ViewModels
                 #region Matrona
                 List<string> matlist = new List<string>();
                 CentrosCia matcenter;
-                for (int k = 0; k <= i; k++)
+                for (int k = 0; k <= lastIndex; k++)
                 {
                     if (_userData.datos.centrosCIAS[k].AgendaMatrona != null)
                     {
-                        matcenter = new CentrosCia();
                         matcenter = _userData.datos.centrosCIAS[k];
                         matlist.Add(matcenter.AgendaMatrona.Codigo);
                     }
@@ -310,7 +304,7 @@ namespace miCitaPrevia.ViewModels
             // message before any parameters are built.
             if (_userData.datos.CentrosCias.AgendaEnfermeria == null || _userData.datos.CentrosCias.AgendaEnfermeria.Codigo == null)
             {
-                await _dialogService.DisplayAlertAsync(AppResources.information, _userData.datos.MensajeSinAgenda, AppResources.aceptar); ;
+                await _dialogService.DisplayAlertAsync(AppResources.information, _userData.datos.MensajeSinAgenda, AppResources.aceptar);
                 return;
             }
             NavigationParameters parameters = new NavigationParameters();

@@ -69,14 +69,14 @@ namespace miCitaPrevia.ViewModels
         public DelegateCommand<object> LostFocusCommand { get; }
         private void LostFocusCommandExecute(object sender)
         {
-            Entry username = (Xamarin.Forms.Entry)sender;
-            if (username == null) return;
+            Entry entry = (Xamarin.Forms.Entry)sender;
+            if (entry == null) return;
 
-            if (username.Text == null) return;
+            if (entry.Text == null) return;
 
             // An empty field is not flagged on losing focus. Only a non-empty length other than 9
             // sets the error. Digits are checked only on Continue.
-            if (username.Text.Trim().Length != 9 && username.Text.Trim().Length != 0)
+            if (entry.Text.Trim().Length != 9 && entry.Text.Trim().Length != 0)
             {
                 // This writes the backing field directly, so the explicit RaisePropertyChanged
                 // below is what updates the binding.
@@ -92,10 +92,10 @@ namespace miCitaPrevia.ViewModels
         public DelegateCommand<string> ContinueCommand { get; }
         private async void ContinueCommandExecute(String telefono)
         {
-            double myNum;
+            double numero;
             // A number is accepted only if it is exactly 9 digits. Otherwise the flag is raised and
             // nothing is stored or navigated.
-            if (!Double.TryParse(telefono, out myNum) || telefono.Trim().Length != 9 || !telefono.All(char.IsDigit))
+            if (!Double.TryParse(telefono, out numero) || telefono.Trim().Length != 9 || !telefono.All(char.IsDigit))
             {
                 _phoneError = true;
 

@@ -132,13 +132,13 @@ namespace miCitaPrevia.Views
         }
 
         /// <summary>
-        /// The date row: the namespace_layout1 cell of the page's XAML.
+        /// The date row: the fechaItemTemplate cell of the page's XAML.
         /// </summary>
         private sealed class FechaItemTemplate
         {
             internal CitaNewAccView root;
 
-            internal object LoadDataTemplate() => ((DataTemplate)root.Resources["namespace_layout1"]).CreateContent();
+            internal object LoadDataTemplate() => ((DataTemplate)root.Resources["fechaItemTemplate"]).CreateContent();
         }
     }
 }

@@ -60,18 +60,18 @@ namespace miCitaPrevia.Helpers
             #region Tipo dispositivo
             // Defaults to "I" (the iPhone code) on any other platform or idiom. iPad becomes "p",
             // Android phone "A", Android tablet "D".
-            string _auxValue = "I";
+            string tipoDisp = "I";
             if (Device.RuntimePlatform == Device.iOS)
             {
                 if (Device.Idiom == TargetIdiom.Phone)
                 {
-                    _auxValue = "I";
+                    tipoDisp = "I";
                 }
                 else
                 {
                     if (Device.Idiom == TargetIdiom.Tablet)
                     {
-                        _auxValue = "p";
+                        tipoDisp = "p";
                     }
                 }
             }
@@ -81,18 +81,18 @@ namespace miCitaPrevia.Helpers
                 {
                     if (Device.Idiom == TargetIdiom.Phone)
                     {
-                        _auxValue = "A";
+                        tipoDisp = "A";
                     }
                     else
                     {
                         if (Device.Idiom == TargetIdiom.Tablet)
                         {
-                            _auxValue = "D";
+                            tipoDisp = "D";
                         }
                     }
                 }
             }
-            Preferences.Set("TipoDispKeySetting", _auxValue);
+            Preferences.Set("TipoDispKeySetting", tipoDisp);
             #endregion
 
             #region Idioma
@@ -131,9 +131,8 @@ namespace miCitaPrevia.Helpers
             #endregion
 
             #region Numero días para localizar citas  previas
-            // How many days ahead to search for appointments, stored as a short, and overwritten
-            // with 15 on each call.
-            Preferences.Set("NumDiasKeySetting", Int16.Parse("15"));
+            // How many days ahead to search for appointments, overwritten with 15 on each call.
+            Preferences.Set("NumDiasKeySetting", 15);
 
             #endregion
         }

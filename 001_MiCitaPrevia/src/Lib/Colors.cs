@@ -13,9 +13,9 @@ namespace miCitaPrevia.Lib
         /// </summary>
         public static object GetResourceValue(string keyName)
         {
-            object obj;
-            Application.Current.Resources.TryGetValue(keyName, out obj);
-            return obj;
+            object value;
+            Application.Current.Resources.TryGetValue(keyName, out value);
+            return value;
         }
     }
 }

@@ -279,7 +279,7 @@ namespace miCitaPrevia.Models
         /// </summary>
         private string ComposeIniciales(string nombre)
         {
-            string apellidos = string.Empty;
+            string iniciales = string.Empty;
 
             try
             {
@@ -306,15 +306,15 @@ namespace miCitaPrevia.Models
                             }
                         }
                         // Only the surname letter is uppercased; the first letter keeps its case.
-                        apellidos = nombreCompleto[0].Substring(0, 1) + apellido;
+                        iniciales = nombreCompleto[0].Substring(0, 1) + apellido;
                     }
                     //Nombre, solo
                     else
                     {
-                        apellidos = nombre.Substring(0, 1);
+                        iniciales = nombre.Substring(0, 1);
                     }
                 }
-                return apellidos;
+                return iniciales;
             }
             catch (Exception)
             {

@@ -63,7 +63,7 @@ namespace miCitaPrevia.ViewModels
                 _userLogeado = false;
             }
             RaisePropertyChanged(nameof(UserLogeado));
-            _pushed = Settings.PushAllow ? true : false;
+            _pushed = Settings.PushAllow;
             RaisePropertyChanged(nameof(Pushed));
             // ConfigFaceID is async void and not awaited, so _isFirsttime may already be false
             // when its else branch sets ActiveFaceID.

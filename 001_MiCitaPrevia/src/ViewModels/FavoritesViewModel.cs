@@ -545,13 +545,12 @@ namespace miCitaPrevia.ViewModels
             try
             {
                 AppVersionServices _appVersionServices = new AppVersionServices();
-                VersionAppSSGG _VersionBD = new VersionAppSSGG();
 
                 // The check runs on a background task so startup is not blocked. Every dialog is
                 // therefore marshalled back to the main thread.
                 Task.Run(async () =>
                 {
-                    _VersionBD = await _appVersionServices.GetCheckVersion();
+                    VersionAppSSGG _VersionBD = await _appVersionServices.GetCheckVersion();
 
                     if (_VersionBD == null)
                         return;
@@ -560,7 +559,7 @@ namespace miCitaPrevia.ViewModels
                         return;
 
                     // 0 is VersionWS, 1 is AppVersionAndroid, 2 is AppVersionIOS.
-                    string[] _vBD = _VersionBD.datos.ToString().Split('_');
+                    string[] _vBD = _VersionBD.datos.Split('_');
                     // This is the device OS version, not the app version. It is compared with the
                     // minimum OS version for the platform.
                     string _vDispo = DeviceInfo.VersionString;
@@ -850,9 +849,8 @@ namespace miCitaPrevia.ViewModels
 
         public async void ShowPushOpened(object arg)
         {
-            NavigationParameters _parameters = new NavigationParameters();
             // The argument is always the NavigationParameters published by PushOpened.
-            _parameters = (NavigationParameters)arg;
+            NavigationParameters _parameters = (NavigationParameters)arg;
             // The navigation uses an absolute path, so the stack is replaced by the push detail
             // page.
             await _navigationService.NavigateAsync("CustomNavPage/OpenPushView", _parameters, true, true);

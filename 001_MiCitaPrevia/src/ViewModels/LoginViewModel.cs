@@ -217,7 +217,6 @@ namespace miCitaPrevia.ViewModels
                     _nExpedienteFav = Helpers.Settings.NFavsExpePropietario;
                 }
 
-                FavsModel favm = new FavsModel();
                 FavsServices favRest = new FavsServices();
                 // A minor can't be the owner: the check runs before the insert, so nothing is
                 // stored; the thrown message is what the catch shows to the user.
@@ -244,7 +243,7 @@ namespace miCitaPrevia.ViewModels
                     
                     // Reloads the whole list and publishes it so other screens refresh before
                     // returning to them.
-                    favm = await favRest.ListFavoritos();
+                    FavsModel favm = await favRest.ListFavoritos();
 
                     _eventAggregator.GetEvent<RefreshFavsEvent>().Publish(favm);
 
@@ -278,24 +277,23 @@ namespace miCitaPrevia.ViewModels
             int currentYear = DateTime.Now.Year;
 
             int _year = Int32.Parse(this._cip.Substring(4, 2));
-            int _ult2cip = Int32.Parse(this._cip.Substring(8, 2));
-            int calculoani = _year;
+            int _dia = Int32.Parse(this._cip.Substring(8, 2));
 
-            int anigenerado = 2000 + calculoani;
+            int anigenerado = 2000 + _year;
             // Two-digit years beyond the current year are taken as 1900s, so 30 becomes 1930 when
             // read before 2030.
             if (anigenerado > currentYear)
             {
-                anigenerado = 1900 + calculoani;
+                anigenerado = 1900 + _year;
             }
 
-            _ult2cip = _ult2cip > 40 ? _ult2cip - 40 : _ult2cip;
+            _dia = _dia > 40 ? _dia - 40 : _dia;
 
-            DateTime cumpleanos = new DateTime(anigenerado + 16, Int32.Parse(this._cip.Substring(6, 2)),_ult2cip);
+            DateTime cumpleanos = new DateTime(anigenerado + 16, Int32.Parse(this._cip.Substring(6, 2)),_dia);
 
             // Compares the birthday at midnight with the current time, so on the birthday itself
             // the user still counts as a minor.
-            return cumpleanos.Date >= DateTime.Now ? true : false;
+            return cumpleanos.Date >= DateTime.Now;
         }
 
 

@@ -26,14 +26,14 @@ namespace miCitaPrevia.ViewModels
             // adding to the old list would not update the view.
             _paginas = new List<PageTemplateModel>();
 
-            PageTemplateModel p1 = new PageTemplateModel { Pagina = "1" };
-            _paginas.Add(p1);
+            PageTemplateModel pagina = new PageTemplateModel { Pagina = "1" };
+            _paginas.Add(pagina);
 
-            p1 = new PageTemplateModel { Pagina = "2" };
-            _paginas.Add(p1);
+            pagina = new PageTemplateModel { Pagina = "2" };
+            _paginas.Add(pagina);
 
-            p1 = new PageTemplateModel { Pagina = "3" };
-            _paginas.Add(p1);
+            pagina = new PageTemplateModel { Pagina = "3" };
+            _paginas.Add(pagina);
 
             RaisePropertyChanged("Paginas");
         }

@@ -155,7 +155,6 @@ namespace miCitaPrevia.ViewModels
         {
             try
             {
-                _isPushMessage = false;
                 _isWebMessage = false;
                 RaisePropertyChanged("IsWebMessage");
                 _isPushMessage = false;

@@ -1,6 +1,6 @@
 // Stand-in for Mono.Android (Android.Content.Context, Android.OS.Bundle,
 // Android.Runtime.ResourceIdManager): written from the Android head's callers
-// (002_miCitaPreviaDroid/src/Events/EventTrackerDroid.cs, Resource*.designer.cs).
+// (src/miCitaPrevia.Droid/Events/EventTrackerDroid.cs, Resource*.designer.cs).
 using System.Collections.Generic;
 
 namespace Android.Content

@@ -1,5 +1,5 @@
 // Stand-in for Xamarin.Firebase.Analytics (FirebaseAnalytics): written from the Android head's
-// callers (002_miCitaPreviaDroid/src/Events/EventTrackerDroid.cs).
+// callers (src/miCitaPrevia.Droid/Events/EventTrackerDroid.cs).
 using System;
 using System.Linq;
 using Android.Content;
